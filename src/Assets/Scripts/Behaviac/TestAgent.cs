@@ -1,0 +1,6 @@
+public class TestAgent : behaviac.Agent
+{
+	public void SayHello()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using Garvedex.Module;
+using ZallaVexFramework.Base;
+using UnityEngine;
+
+namespace BlackHole.SceneObject
+{
+    public class ObjLoader : MonoBehaviour
+    {
+    }
+}

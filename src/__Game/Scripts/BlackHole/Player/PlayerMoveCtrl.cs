@@ -1,0 +1,40 @@
+using BlackHole.Global;
+using UnityEngine;
+
+namespace BlackHole.Player
+{
+    public class PlayerMoveCtrl : MonoBehaviour, IComponent
+    {
+        private ETCJoystick playerJs;
+        private BlackHoleCtrl m_BlackHoleCtrl;
+
+        IHoleMoveCtrl holeMoveCtrl;
+
+        private void Start()
+        {
+            if (null == playerJs)
+            {
+                playerJs = ETCInput.GetControlJoystick(AppConst.joyStickName);
+            }
+            playerJs.onMove.AddListener(OnPlayerMove);
+        }
+
+        private void OnPlayerMove(Vector2 arg0)
+        {
+            if (m_BlackHoleCtrl == null)
+            {
+                return;
+            }
+            if (m_BlackHoleCtrl.BlackHoleState != BlackHoleState.Dead)
+            {
+                holeMoveCtrl.OnHoleMove(arg0);
+            }
+        }
+
+        public void InitComponent(object obj)
+        {
+            m_BlackHoleCtrl = (BlackHoleCtrl)obj;
+            holeMoveCtrl = m_BlackHoleCtrl.HoleMoveCtrl;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using UnityEngine;
+
+using FortuneWheel;
+using welvabex;
+
+using BlackHole.Global;
+using ZallaVexFramework.Base;
+using BlackHole.Managers;
+
+public class SetNewViewMediator : Mediator
+{
+    private AppFacade m_AppFacade;
+    public GameUserInfo gameUserInfo;
+
+    public LocalDataMgr m_LocalDataMgr;
+    
+    private float Music_Slider;
+    private float Audio_Slider;
+    public SetNewViewMediator(string mediatorName, object viewComponent = null) : base(mediatorName, viewComponent)
+    {
+        gameUserInfo = BlackHole.Global.GameRank.GetSelfInfo();
+        m_LocalDataMgr = GarvedexGameKernel.Get<LocalDataMgr>();
+        
+    }
+
+    public void CloseBtnEvent()
+    {
+        UIManager.Instance.CloseUIWindow<SetNewView>();   
+        SoundManager.Instance.PlayButton();
+    }
+
+    public void ChangeMusicValue(float value)
+    {
+        Music_Slider = value;
+    }
+
+    public void ChangeAudioValue(float value)
+    {
+        Audio_Slider = value;
+    }
+
+    public void SubmitBtnEvent()
+    {
+        if(welvabex.LyGames.isBadWord(gameUserInfo.user_name)){
+
+            welvabex.LyGames.showToast("名字中含有非法字符,请重新输入");
+            return;
+        }
+        SoundManager.Instance.AdjustMusicVolume(Music_Slider);    
+        SoundManager.Instance.AdjustSfxVolume(Audio_Slider);    
+
+    	m_LocalDataMgr.GlobalMusicVolume = Music_Slider;
+    	m_LocalDataMgr.GlobalSfxVolume = Audio_Slider;
+
+        BlackHole.Global.GameRank.SubmitUserInfo(gameUserInfo, (retCode) =>
+        {
+//			ret=0"Success"   
+//          ret=1"Fail"   
+//          ret=-1"NetConnectFail"
+            switch (retCode)
+            {
+                case -1:
+                    LyGames.showToast("网络错误");
+                    break;
+                case 0:
+                    LyGames.showToast("提交成功");
+                    break;
+                case 1:
+                    LyGames.showToast("提交失败");
+                    break;
+                default:
+                    break;
+            }
+        });
+
+        UIManager.Instance.CloseUIWindow<SetNewView>();
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZallaVexFramework;
+using BlackHole.Global;
+using BlackHole.Manager;
+using ZallaVexFramework.Base;
+
+public class StopView : UIWindowBase
+{
+    public Button MainBtn;
+    public Button ContinueBtn;
+    public Button ReplayBtn;
+
+    StopViewMediator m_StopViewMediator;
+    public override void OnInit()
+    {
+        m_StopViewMediator = new StopViewMediator(nameof(StopViewMediator), this);
+        MainBtn = transform.Find("bg/MainBtn").GetComponent<Button>();
+        ContinueBtn = transform.Find("bg/ContinueBtn").GetComponent<Button>();
+        ReplayBtn = transform.Find("bg/ReplayBtn").GetComponent<Button>();
+    }
+
+    public override void OnOpen()
+    {
+        GarvedexGameKernel.Get<AppFacade>().RegisterMediator(m_StopViewMediator);
+    }
+
+    public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayBtn)
+    {
+        MainBtn.onClick.AddListener(mainEvent);
+        ContinueBtn.onClick.AddListener(continueEvent);
+        ReplayBtn.onClick.AddListener(replayBtn);
+    }
+
+    public override void OnClose()
+    {
+        GarvedexGameKernel.Get<AppFacade>().RemoveMediator(nameof(StopViewMediator));
+        MainBtn.onClick.RemoveAllListeners();
+        ContinueBtn.onClick.RemoveAllListeners();
+        ReplayBtn.onClick.RemoveAllListeners();
+    }
+
+
+
+}
