@@ -1,4 +1,3 @@
-using Garvedex.Base;
 using ZallaVexFramework.Base;
 using UnityEngine;
 using UnityEngine.Events;

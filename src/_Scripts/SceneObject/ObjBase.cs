@@ -3,7 +3,6 @@ using BlackHole.Loader;
 using BlackHole.Managers;
 using BlackHole.Tools;
 using DG.Tweening;
-using Garvedex.Base;
 using ZallaVexFramework.Base;
 using QFramework;
 using System;

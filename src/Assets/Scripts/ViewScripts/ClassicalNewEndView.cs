@@ -63,7 +63,7 @@ public class ClassicalNewEndView : UIWindowBase
         go.GetComponent<SetGridInfo>().SetInfo(newValue);
         go.transform.SetParent(GridParent.transform);
         go.transform.localScale = Vector3.one;
-        if (newValue.playerName.Equals(Global.GameRank.GetSelfInfo().user_name))
+        if (newValue.playerName.Equals(BlackHole.Global.GameRank.GetSelfInfo().user_name))
         {
             go.GetComponent<Image>().color = Color.white;
 

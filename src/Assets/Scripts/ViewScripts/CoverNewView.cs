@@ -33,6 +33,7 @@ public class CoverNewView : UIWindowBase
 
     public override void OnOpen()
     {
+        GameController.Instance.OnMainMenu();
         SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicMenu.ToString(), true);
 
         classical_Button.onClick.AddListener(ClassicalBtnEvent);

@@ -32,13 +32,13 @@ public class ListNewView : UIWindowBase
 	{
 			
 		allclose_Button.onClick.AddListener(CloseBtnEvent);
-		List<GameRankUserInfo> rankList = Global.GameRank.GetRankInfo();
+		List<GameRankUserInfo> rankList = BlackHole.Global.GameRank.GetRankInfo();
 		m_ListNewViewMediator.SetRankValue(rankList);
 
 		GameRankUserInfo gameRankUserInfo = new GameRankUserInfo();
-		gameRankUserInfo.rank_id = Global.GameRank.GetSelfRankId();
-		GameUserInfo info= Global.GameRank.GetSelfInfo();
-		gameRankUserInfo.score = WelvaBexRank.getSelfRankScore(Global.AppConst.mode_id, "all");
+		gameRankUserInfo.rank_id = BlackHole.Global.GameRank.GetSelfRankId();
+		GameUserInfo info= BlackHole.Global.GameRank.GetSelfInfo();
+		gameRankUserInfo.score = WelvaBexRank.getSelfRankScore(BlackHole.Global.AppConst.mode_id, "all");
 		gameRankUserInfo.user_name = info.user_name;
 		gameRankUserInfo.head_id = info.head_id;
 		SelfSetRankInfo.SetInfo(gameRankUserInfo);

@@ -1,4 +1,3 @@
-using Garvedex.Module;
 using ZallaVexFramework.Base;
 using UnityEngine;
 

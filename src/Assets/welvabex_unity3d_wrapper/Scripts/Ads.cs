@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using AOT;
 
 namespace welvabex
 {
@@ -96,7 +95,7 @@ namespace welvabex
 
 		public static void switchOffAd()
 		{
-			LyAds_native.Welvabex_Ads_switchOnAd();
+			LyAds_native.Welvabex_Ads_switchOffAd();
 		}
 
 		public static void openAd(string adPositionName)

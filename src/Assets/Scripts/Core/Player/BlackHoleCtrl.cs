@@ -1,14 +1,11 @@
-using BlackHole.Audio;
 using BlackHole.Global;
 using ZallaVexFramework.Base;
 using ZallaVexFramework.Log;
 using UnityEngine;
 using DG.Tweening;
-using Framework;
 using welvabex;
 using QFramework;
 using BlackHole.Managers;
-using BlackHole.Data;
 
 namespace BlackHole.Player
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using ZallaVexFramework.Unity.CheatMenu;
-using Spine;
-using Spine.Unity;
 using ZallaVexFramework.Base;
 using BlackHole.Global;
 using QFramework;

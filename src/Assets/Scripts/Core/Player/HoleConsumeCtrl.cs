@@ -3,13 +3,10 @@ using ZallaVexFramework.Timer;
 using UnityEngine;
 using DG.Tweening;
 using ZallaVexFramework.Log;
-using ZallaVexFramework.Unity.Extension;
 using ZallaVexFramework.Base;
 using BlackHole.Global;
-using BlackHole.Audio;
 using welvabex;
 using QFramework;
-using BlackHole.Data;
 using BlackHole.Managers;
 
 namespace BlackHole.Player

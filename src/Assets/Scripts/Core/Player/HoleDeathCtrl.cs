@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZallaVexFramework.Base;
 using BlackHole.Global;
-using BlackHole.Audio;
 using BlackHole.Managers;
 
 namespace BlackHole.Player

@@ -64,7 +64,7 @@ namespace BlackHole.Battle {
                     GarvedexGameKernel.Get<LocalDataMgr>().BattleTypeCount += 1;
                     GarvedexGameKernel.Get<LocalDataMgr>().RoundRankIdx = BattleRankData.GetPlayerCount() + 1;
                     UIManager.Instance.OpenUIWindow<BattleFailEndView>();
-                    GarvedexGameKernel.Get<AppFacade>().SendNotification("CHANGEKILLNAME ", BattleRankData.GetKillName());
+                    GarvedexGameKernel.Get<AppFacade>().SendNotification("CHANGEKILLNAME", BattleRankData.GetKillName());
                     GarvedexGameKernel.Get<AppFacade>().SendNotification("CHANGEPLAYERRANK", BattleRankData.GetPlayerCount() + 1);
                     GarvedexGameKernel.Get<AppFacade>().SendNotification("CHANGEPLAYEREXP", BattleRankData.GetPlayerExp(BattleRankData.GetPlayerCount() + 1));
                     int score = Tools.JsonTools.LoadJsonData<GameSettlement_Survival>(GarvedexGameKernel.Get<LocalDataMgr>().RoundRankIdx.ToString()).Integral;

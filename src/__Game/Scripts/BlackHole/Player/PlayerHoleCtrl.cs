@@ -1,5 +1,4 @@
 using BlackHole.Managers;
-using Config.Csv;
 using ZallaVexFramework;
 using ZallaVexFramework.Base;
 using PathologicalGames;

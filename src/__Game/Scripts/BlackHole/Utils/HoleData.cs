@@ -1,5 +1,4 @@
 using BlackHole.Managers;
-using Config.Csv;
 using ZallaVexFramework.Base;
 using ZallaVexFramework.Log;
 using welvabex;

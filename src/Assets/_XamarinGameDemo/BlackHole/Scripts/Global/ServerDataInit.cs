@@ -23,7 +23,7 @@ namespace BlackHole.Global
             GameRank.SetDefaultUserInfo(user_info);
 
             //解锁区域设置默认值
-            foreach (var recordValue in ZallaVexFramework.Base.HenryGameKernel.Get<LocalDataMgr>().SkinData)
+            foreach (var recordValue in ZallaVexFramework.Base.GarvedexGameKernel.Get<LocalDataMgr>().SkinData)
             {
                 if (recordValue.Value.ID == "2001")
                 {

@@ -59,8 +59,8 @@ namespace BlackHole.Managers
         public override void OnSingletonInit()
         {
             base.OnSingletonInit();
-            localDataMgr = HenryGameKernel.Get<LocalDataMgr>();
-            serverDataMgr = HenryGameKernel.Get<ServerDataMgr>();
+            localDataMgr = GarvedexGameKernel.Get<LocalDataMgr>();
+            serverDataMgr = GarvedexGameKernel.Get<ServerDataMgr>();
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace BlackHole.Managers
             {
                 SceneLoader.Instance.StartLoad(type);
             });
-            HenryGameKernel.Get<LocalDataMgr>().CurLoadSceneType = type;
+            GarvedexGameKernel.Get<LocalDataMgr>().CurLoadSceneType = type;
         }
 
         /// <summary>
@@ -233,8 +233,8 @@ namespace BlackHole.Managers
             playerTransform.position = bornPlace;
             PlayerHoleCtrl controller = playerTransform.gameObject.AddComponent<PlayerHoleCtrl>();
             controller.SetHoleName(GameRank.GetSelfInfo().user_name);
-            HenryGameKernel.Get<LocalDataMgr>().myPlayerCtrl = controller;
-            HenryGameKernel.Get<LocalDataMgr>().myPlayerData = controller.HoleData;
+            GarvedexGameKernel.Get<LocalDataMgr>().myPlayerCtrl = controller;
+            GarvedexGameKernel.Get<LocalDataMgr>().myPlayerData = controller.HoleData;
             playerList.Add(controller);
         }
 
@@ -330,7 +330,7 @@ namespace BlackHole.Managers
                                 if (DataManager.Instance.HighestRank_SingleRound != 0 && DataManager.Instance.HighestRank_SingleRound <= skins[keys[i]].UnlockCondValues1[j].ToInt())
                                 {
                                     serverDataMgr.SetSkinUnlockStatus(keys[i], true);
-                                    HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
+                                    GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
                                     this.Log(skins[keys[i]].UIName + " unlocked!");
                                 }
                                 break;
@@ -338,7 +338,7 @@ namespace BlackHole.Managers
                                 if (serverDataMgr.CurrentUserScore >= skins[keys[i]].UnlockCondValues1[j].ToInt())
                                 {
                                     serverDataMgr.SetSkinUnlockStatus(keys[i], true);
-                                    HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
+                                    GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
                                     this.Log(skins[keys[i]].UIName + " unlocked!");
                                 }
                                 break;
@@ -346,7 +346,7 @@ namespace BlackHole.Managers
                                 if (localDataMgr.BattleTypeCount >= skins[keys[i]].UnlockCondValues1[j].ToInt())
                                 {
                                     serverDataMgr.SetSkinUnlockStatus(keys[i], true);
-                                    HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
+                                    GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
                                     this.Log(skins[keys[i]].UIName + " unlocked!");
                                 }
                                 break;
@@ -354,7 +354,7 @@ namespace BlackHole.Managers
                                 if (localDataMgr.RoundEatPercent >= skins[keys[i]].UnlockCondValues1[j].ToFloat())
                                 {
                                     serverDataMgr.SetSkinUnlockStatus(keys[i], true);
-                                    HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
+                                    GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
                                     this.Log(skins[keys[i]].UIName + " unlocked!");
                                 }
                                 break;
@@ -362,7 +362,7 @@ namespace BlackHole.Managers
                                 if (localDataMgr.RoundRankIdx != 0 && localDataMgr.RoundRankIdx <= skins[keys[i]].UnlockCondValues1[j].ToInt())
                                 {
                                     serverDataMgr.SetSkinUnlockStatus(keys[i], true);
-                                    HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
+                                    GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", skins[keys[i]].FileName_UI);
                                     this.Log(skins[keys[i]].UIName + " unlocked!");
                                 }
                                 break;
@@ -399,7 +399,7 @@ namespace BlackHole.Managers
             {
                 this.Log(serverDataMgr.SkinData[unlockSkinID].UIName + "supports CommentUnlock. New User confirmed. CommentUI opened.");
                 UIManager.Instance.OpenUIWindow<ShowNewComment>();
-                ShowNewCommentMediator commentMediator = (ShowNewCommentMediator)HenryGameKernel.Get<AppFacade>().RetrieveMediator("ShowNewCommentMediator");
+                ShowNewCommentMediator commentMediator = (ShowNewCommentMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator("ShowNewCommentMediator");
                 commentMediator.SetEvent(delegate ()
                 {
                     this.Log("GoToStore btn selected.");
@@ -407,7 +407,7 @@ namespace BlackHole.Managers
                     {
                         serverDataMgr.SetSkinUnlockStatus(unlockSkinID, true);
                         UIManager.Instance.CloseUIWindow<ShowNewComment>();
-                        HenryGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", serverDataMgr.SkinData[unlockSkinID].FileName_UI);
+                        GarvedexGameKernel.Get<AppFacade>().SendNotification("SHOWSKINUNLOCK", serverDataMgr.SkinData[unlockSkinID].FileName_UI);
                         this.Log("Comment succeeded. " + serverDataMgr.SkinData[unlockSkinID].UIName + " unlocked. CommentUI closed.");
                     });
 

@@ -152,7 +152,7 @@ namespace BlackHole.Managers
 
         public void ChangeLoadProgress(float progress)
         {
-            HenryGameKernel.Get<AppFacade>().SendNotification("LOADINGP_ROGRESS", progress);
+            GarvedexGameKernel.Get<AppFacade>().SendNotification("LOADINGP_ROGRESS", progress);
         }
 
         public void CloseLoadingView()

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using FortuneWheel;
 using welvabex;
 
 using BlackHole.Global;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZallaVexFramework;
 using BlackHole.Global;
-using BlackHole.Manager;
 using ZallaVexFramework.Base;
 
 public class SkinNewView : UIWindowBase

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using ZallaVexFramework;
 using ZallaVexFramework.Log;
 using BlackHole.Global;
-using BlackHole.Manager;
 using ZallaVexFramework.Base;
 
 public class SkinSet : MonoBehaviour

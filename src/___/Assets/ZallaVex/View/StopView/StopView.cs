@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZallaVexFramework;
 using BlackHole.Global;
-using BlackHole.Manager;
 using ZallaVexFramework.Base;
 
 public class StopView : UIWindowBase
@@ -23,6 +22,7 @@ public class StopView : UIWindowBase
     public override void OnOpen()
     {
         GarvedexGameKernel.Get<AppFacade>().RegisterMediator(m_StopViewMediator);
+        BlackHole.Managers.GameController.Instance.OnPauseGame();
     }
 
     public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayBtn)
@@ -35,6 +35,7 @@ public class StopView : UIWindowBase
     public override void OnClose()
     {
         GarvedexGameKernel.Get<AppFacade>().RemoveMediator(nameof(StopViewMediator));
+        BlackHole.Managers.GameController.Instance.OnResumeGame();
         MainBtn.onClick.RemoveAllListeners();
         ContinueBtn.onClick.RemoveAllListeners();
         ReplayBtn.onClick.RemoveAllListeners();

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZallaVexFramework;
 using BlackHole.Global;
-using BlackHole.Manager;
 using ZallaVexFramework.Base;
 using DG.Tweening;
 using static StartGameView;

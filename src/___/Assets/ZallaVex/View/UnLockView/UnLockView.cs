@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZallaVexFramework;
 using BlackHole.Global;
-using BlackHole.Manager;
 using ZallaVexFramework.Base;
 
 

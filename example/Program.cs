@@ -1,0 +1,208 @@
+// The host: plays Unity's part for the game. It loads the loader scene, runs frames, takes a
+// player's input as typed commands and prints what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using BlackHole.Global;
+using BlackHole.Player;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const float FrameTime = 1f / 30f;
+
+    [DllImport("libc", CharSet = CharSet.Ansi)]
+    static extern int setenv(string name, string value, int overwrite);
+
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        int seed = 1;
+        string data = "blackhole-data";
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
+            else if (args[i] == "--data") data = args[i + 1];
+        }
+        data = Path.GetFullPath(data);
+        Directory.CreateDirectory(data);
+        setenv("WELVABEX_DATA_DIR", data, 1);
+        Engine.Init(seed, data);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(AppConst.loaderSceneName);
+        Step(1);
+
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            try
+            {
+                if (!Run(words)) break;
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("? " + line);
+            }
+        }
+        Console.WriteLine("bye");
+        return 0;
+    }
+
+    static bool Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                Step((int)Math.Round(Number(w[1]) / FrameTime));
+                break;
+            case "click":
+                Click(w.Length > 2 ? w[1] + " " + w[2] : w[1]);
+                break;
+            case "type":
+                var field = Find<InputField>(w[1]);
+                if (field != null)
+                {
+                    field.text = w.Length > 2 ? w[2] : "";
+                    field.onEndEdit.Invoke(field.text);
+                    Step(1);
+                }
+                break;
+            case "slide":
+                var slider = Find<Slider>(w[1]);
+                if (slider != null)
+                {
+                    slider.value = Number(w[2]);
+                    Step(1);
+                }
+                break;
+            case "move":
+                ETCInput.SetJoystickAxis(AppConst.joyStickName, new Vector2(Number(w[1]), Number(w[2])));
+                Step(1);
+                break;
+            case "back":
+                Engine.PressKey(KeyCode.Escape);
+                Step(1);
+                break;
+            case "show":
+                Show();
+                break;
+            default:
+                Console.WriteLine("? " + string.Join(" ", w));
+                break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    static float Number(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    static void Step(int frames)
+    {
+        for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+        {
+            Engine.Step(FrameTime);
+        }
+    }
+
+    static Transform UIRoot()
+    {
+        var root = GameObject.Find("UIRoot");
+        return root != null ? root.transform : null;
+    }
+
+    static T Find<T>(string path) where T : Component
+    {
+        var root = UIRoot();
+        var target = root != null ? root.Find(path) : null;
+        T component = target != null ? target.GetComponent<T>() : null;
+        if (component == null || !target.gameObject.activeInHierarchy)
+        {
+            Console.WriteLine("not on screen: " + path);
+            return null;
+        }
+        return component;
+    }
+
+    static void Click(string path)
+    {
+        var root = UIRoot();
+        var target = root != null ? root.Find(path) : null;
+        var toggle = target != null ? target.GetComponent<Toggle>() : null;
+        var button = target != null ? target.GetComponent<Button>() : null;
+        if (target == null || !target.gameObject.activeInHierarchy || (toggle == null && button == null))
+        {
+            Console.WriteLine("not on screen: " + path);
+            return;
+        }
+        if (toggle != null)
+        {
+            toggle.OnPointerClick(null);
+        }
+        else
+        {
+            button.OnPointerClick(null);
+        }
+        Step(1);
+    }
+
+    static void Show()
+    {
+        var root = UIRoot();
+        if (root != null)
+        {
+            foreach (Transform window in root)
+            {
+                if (!window.gameObject.activeSelf) continue;
+                Console.WriteLine("[" + window.name + "]");
+                ShowWidgets(window, "");
+            }
+        }
+        foreach (var go in Engine.RootObjects())
+        {
+            foreach (var source in go.GetComponentsInChildren<AudioSource>())
+            {
+                if (source.isPlaying && source.clip != null)
+                {
+                    Console.WriteLine("sound: " + source.clip.name + (source.loop ? " (loop)" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
+                }
+            }
+        }
+        foreach (var go in Engine.RootObjects())
+        {
+            foreach (var hole in go.GetComponentsInChildren<BlackHoleCtrl>())
+            {
+                var d = hole.HoleData;
+                if (d == null) continue;
+                var p = hole.transform.position;
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}",
+                    d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState));
+            }
+        }
+    }
+
+    static void ShowWidgets(Transform t, string path)
+    {
+        foreach (Transform child in t)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            string p = path + child.name;
+            var text = child.GetComponent<Text>();
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + p + ": \"" + text.text + "\"");
+            var slider = child.GetComponent<Slider>();
+            if (slider != null) Console.WriteLine("  " + p + ": slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            var toggle = child.GetComponent<Toggle>();
+            if (toggle != null) Console.WriteLine("  " + p + ": toggle " + (toggle.isOn ? "on" : "off"));
+            else if (child.GetComponent<Button>() != null) Console.WriteLine("  " + p + ": button");
+            ShowWidgets(child, p + "/");
+        }
+    }
+}

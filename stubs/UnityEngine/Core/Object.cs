@@ -1,0 +1,73 @@
+// Stand-in for Unity's UnityEngine.Object (not Unity's code): names, destroyed objects equal to null, Instantiate, Destroy, Find.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_NextId;
+        internal bool m_Destroyed;
+        int m_Id = ++s_NextId;
+        string m_Name = "";
+
+        public virtual string name { get { return m_Name; } set { m_Name = value; } }
+        public int GetInstanceID() => m_Id;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+        public override int GetHashCode() => m_Id;
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
+
+        internal static bool Dead(Object o) => (object)o == null || o.m_Destroyed;
+        public static bool operator ==(Object a, Object b)
+        {
+            bool da = Dead(a), db = Dead(b);
+            return da || db ? da && db : ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !Dead(o);
+
+        internal Object ShallowClone() { var o = (Object)MemberwiseClone(); o.m_Id = ++s_NextId; return o; }
+
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+
+        public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0); }
+        public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) { go.transform.root.gameObject.SetSceneFlag(true); }
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>();
+            foreach (Component c in Engine.Live())
+            {
+                if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) { list.Add(c); }
+            }
+            if (type == typeof(GameObject) || type == typeof(Object))
+            {
+                foreach (Component c in Engine.Live())
+                {
+                    if (c is Transform && c.gameObject.activeInHierarchy) { list.Add(c.gameObject); }
+                }
+            }
+            return list.ToArray();
+        }
+        public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+    }
+}

@@ -1,0 +1,208 @@
+/* Stand-in for the welvabex SDK's native library (not its code): the rank server and daily sign,
+   kept in a file of the data folder. One local player: its user info (the default is registered
+   once, a submitted one replaces it), its goods (registered defaults, then its own counts), and
+   per mode the scores it submitted, which make the leaderboard (highest first, at most 20). */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include "welvabex.h"
+
+#define LIST_MAX 20
+
+static const char *key(char *buf, const char *what, const char *mode, int id)
+{
+    snprintf(buf, 256, "%s.%s.%d", what, mode ? mode : "", id);
+    return buf;
+}
+
+static const char *get(const char *what, const char *mode, int id)
+{
+    char k[256];
+    return wx_get(&wx_rank, key(k, what, mode, id));
+}
+
+static void set(const char *what, const char *mode, int id, const char *value)
+{
+    char k[256];
+    wx_set(&wx_rank, key(k, what, mode, id), value, 1);
+}
+
+static void set_int(const char *what, const char *mode, int id, long long value)
+{
+    char v[32];
+    snprintf(v, sizeof v, "%lld", value);
+    set(what, mode, id, v);
+}
+
+static int get_int(const char *what, const char *mode, int id, int def)
+{
+    const char *v = get(what, mode, id);
+    return v ? atoi(v) : def;
+}
+
+/* The mode's leaderboard scores, highest first. */
+static int scores(const char *mode, long long *out)
+{
+    const char *v = get("list", mode, 0);
+    int n = 0;
+    for (char *end; v && *v && n < LIST_MAX; v = *end ? end + 1 : end)
+        out[n++] = strtoll(v, &end, 10);
+    return n;
+}
+
+API int Welvabex_GameRank_updateRankInfoLocal(const char *mode_id, const char *rank_mode)
+{
+    return 0;
+}
+
+API int Welvabex_GameRank_updateRankInfoNetSync(const char *mode_id, const char *rank_mode)
+{
+    return 0;
+}
+
+API int Welvabex_GameRank_submitUserInfoSync(const char *mode_id, const char *userInfoStr)
+{
+    set("user", mode_id, 0, userInfoStr);
+    return 0;
+}
+
+API int Welvabex_GameRank_submitRankScoreSync(const char *mode_id, const char *score)
+{
+    char *end, list[LIST_MAX * 24] = "";
+    long long s = score ? strtoll(score, &end, 10) : 0, all[LIST_MAX + 1];
+    if (!score || !*score || *end) return 1;
+    int n = scores(mode_id, all), i = n;
+    while (i > 0 && all[i - 1] < s) i--;
+    memmove(all + i + 1, all + i, (n - i) * sizeof *all);
+    all[i] = s;
+    n = n < LIST_MAX ? n + 1 : LIST_MAX;
+    for (int j = 0; j < n; j++)
+        snprintf(list + strlen(list), sizeof list - strlen(list), j ? ",%lld" : "%lld", all[j]);
+    set("list", mode_id, 0, list);
+    set_int("score", mode_id, 0, s);
+    return 0;
+}
+
+API void Welvabex_GameRank_setDefaultUserInfo(const char *mode_id, const char *userInfoStr)
+{
+    if (!get("user", mode_id, 0)) set("user", mode_id, 0, userInfoStr);
+}
+
+API void Welvabex_GameRank_getSelfInfo(const char *mode_id, char *paramBuffer, int paramBufferSize)
+{
+    wx_copy(paramBuffer, paramBufferSize, get("user", mode_id, 0));
+}
+
+/* "rank_list=[rank_id=1&score=S&<user info>,...]", read back with LyParam.getArrayLyParam. */
+API void Welvabex_GameRank_getRankInfo(const char *mode_id, const char *rank_mode, char *paramBuffer, int paramBufferSize)
+{
+    long long all[LIST_MAX];
+    int n = scores(mode_id, all);
+    const char *user = get("user", mode_id, 0);
+    size_t size = 64 + n * (64 + (user ? strlen(user) : 0));
+    char *out = malloc(size);
+    strcpy(out, "rank_list=[");
+    for (int i = 0; i < n; i++)
+        snprintf(out + strlen(out), size - strlen(out), "%srank_id=%d&score=%lld%s%s", i ? "," : "", i + 1, all[i],
+            user && *user ? "&" : "", user ? user : "");
+    strcat(out, "]");
+    wx_copy(paramBuffer, paramBufferSize, out);
+    free(out);
+}
+
+API int Welvabex_GameRank_getSelfRankId(const char *mode_id, const char *rank_mode)
+{
+    long long all[LIST_MAX];
+    const char *self = get("score", mode_id, 0);
+    int n = scores(mode_id, all);
+    for (int i = 0; self && i < n; i++)
+        if (all[i] == strtoll(self, NULL, 10)) return i + 1;
+    return -1;
+}
+
+API void Welvabex_GameRank_getSelfRankScore(const char *mode_id, const char *rank_mode, char *paramBuffer, int paramBufferSize)
+{
+    wx_copy(paramBuffer, paramBufferSize, get("score", mode_id, 0));
+}
+
+API void Welvabex_GameRank_setDefaultGoodsNum(const char *mode_id, int goodsId, int goodsNum)
+{
+    set_int("goods_default", mode_id, goodsId, goodsNum);
+}
+
+API int Welvabex_GameRank_getSelfGoods(const char *mode_id, int goodsId, int defNum)
+{
+    return get_int("goods", mode_id, goodsId, get_int("goods_default", mode_id, goodsId, defNum));
+}
+
+API void Welvabex_GameRank_setSelfGoods(const char *mode_id, int goodsId, int goodsNum)
+{
+    set_int("goods", mode_id, goodsId, goodsNum);
+}
+
+API void Welvabex_GameRank_addSelfGoods(const char *mode_id, int goodsId, int goodsNum, int defNum)
+{
+    set_int("goods", mode_id, goodsId, Welvabex_GameRank_getSelfGoods(mode_id, goodsId, defNum) + (long long)goodsNum);
+}
+
+API int Welvabex_GameRank_useSelfGoods(const char *mode_id, int goodsId, int goodsNum, int defNum)
+{
+    int have = Welvabex_GameRank_getSelfGoods(mode_id, goodsId, defNum);
+    if (have < goodsNum) return 0;
+    set_int("goods", mode_id, goodsId, have - goodsNum);
+    return 1;
+}
+
+/* Dates are yyyymmdd in local time. */
+API int Welvabex_GameSign_getCurrentDate(void)
+{
+    time_t now = time(NULL);
+    struct tm *t = localtime(&now);
+    return (t->tm_year + 1900) * 10000 + (t->tm_mon + 1) * 100 + t->tm_mday;
+}
+
+static long days(int date)
+{
+    struct tm t = { .tm_year = date / 10000 - 1900, .tm_mon = date / 100 % 100 - 1, .tm_mday = date % 100, .tm_hour = 12 };
+    return (long)(timegm(&t) / 86400);
+}
+
+API int Welvabex_GameSign_getIntervalDay(int date1, int date2)
+{
+    return (int)labs(days(date2) - days(date1));
+}
+
+API int Welvabex_GameSign_getLastSignDate(const char *mode_id)
+{
+    return get_int("sign_date", mode_id, 0, 0);
+}
+
+API int Welvabex_GameSign_getSignNum(const char *mode_id)
+{
+    return get_int("sign_num", mode_id, 0, 0);
+}
+
+API void Welvabex_GameSign_resetSignNum(const char *mode_id)
+{
+    set_int("sign_num", mode_id, 0, 0);
+}
+
+API int Welvabex_GameSign_isNeedSign(const char *mode_id)
+{
+    return Welvabex_GameSign_getLastSignDate(mode_id) != Welvabex_GameSign_getCurrentDate();
+}
+
+API int Welvabex_GameSign_signSync(const char *mode_id)
+{
+    if (!Welvabex_GameSign_isNeedSign(mode_id)) return 1;
+    set_int("sign_date", mode_id, 0, Welvabex_GameSign_getCurrentDate());
+    set_int("sign_num", mode_id, 0, Welvabex_GameSign_getSignNum(mode_id) + 1);
+    return 0;
+}
+
+API int getLastAndCurrentIntervalSignDay(const char *mode_id)
+{
+    int last = Welvabex_GameSign_getLastSignDate(mode_id);
+    return last ? Welvabex_GameSign_getIntervalDay(last, Welvabex_GameSign_getCurrentDate()) : -1;
+}
