@@ -119,10 +119,33 @@ public static class Program
         return root != null ? root.transform : null;
     }
 
+    // A path from the UI root; "name#2" is the second of the children so named.
+    static Transform Resolve(string path)
+    {
+        var node = UIRoot();
+        foreach (var part in path.Split('/'))
+        {
+            if (node == null) return null;
+            int hash = part.LastIndexOf('#');
+            string name = hash > 0 ? part.Substring(0, hash) : part;
+            int nth = hash > 0 ? int.Parse(part.Substring(hash + 1)) : 1;
+            Transform found = null;
+            foreach (Transform child in node)
+            {
+                if (child.name == name && --nth == 0)
+                {
+                    found = child;
+                    break;
+                }
+            }
+            node = found;
+        }
+        return node;
+    }
+
     static T Find<T>(string path) where T : Component
     {
-        var root = UIRoot();
-        var target = root != null ? root.Find(path) : null;
+        var target = Resolve(path);
         T component = target != null ? target.GetComponent<T>() : null;
         if (component == null || !target.gameObject.activeInHierarchy)
         {
@@ -134,8 +157,7 @@ public static class Program
 
     static void Click(string path)
     {
-        var root = UIRoot();
-        var target = root != null ? root.Find(path) : null;
+        var target = Resolve(path);
         var toggle = target != null ? target.GetComponent<Toggle>() : null;
         var button = target != null ? target.GetComponent<Button>() : null;
         if (target == null || !target.gameObject.activeInHierarchy || (toggle == null && button == null))
@@ -191,17 +213,23 @@ public static class Program
 
     static void ShowWidgets(Transform t, string path)
     {
+        var seen = new Dictionary<string, int>();
         foreach (Transform child in t)
         {
+            seen[child.name] = seen.TryGetValue(child.name, out int n) ? n + 1 : 1;
             if (!child.gameObject.activeSelf) continue;
-            string p = path + child.name;
+            string p = path + child.name + (seen[child.name] > 1 ? "#" + seen[child.name] : "");
             var text = child.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + p + ": \"" + text.text + "\"");
             var slider = child.GetComponent<Slider>();
             if (slider != null) Console.WriteLine("  " + p + ": slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            var input = child.GetComponent<InputField>();
+            if (input != null) Console.WriteLine("  " + p + ": input \"" + input.text + "\"");
             var toggle = child.GetComponent<Toggle>();
+            var image = child.GetComponent<Image>();
             if (toggle != null) Console.WriteLine("  " + p + ": toggle " + (toggle.isOn ? "on" : "off"));
             else if (child.GetComponent<Button>() != null) Console.WriteLine("  " + p + ": button");
+            else if (image != null && image.enabled && child.childCount == 0 && text == null) Console.WriteLine("  " + p + ": image");
             ShowWidgets(child, p + "/");
         }
     }

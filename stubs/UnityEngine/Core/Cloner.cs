@@ -42,6 +42,11 @@ namespace UnityEngine
                     t.position = src.transform.position;
                 }
             }
+            else if (!pos.HasValue)
+            {
+                t.localPosition = src.transform.position;
+                t.localRotation = src.transform.rotation;
+            }
             if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
             if (parent == null || parent.gameObject.m_Scene)
             {

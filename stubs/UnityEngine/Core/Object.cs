@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object (not Unity's code): names, destroyed objects equal to null, Instantiate, Destroy, Find.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -50,21 +49,10 @@ namespace UnityEngine
             if (go != null) { go.transform.root.gameObject.SetSceneFlag(true); }
         }
 
+        // Components on active objects of the scene (the order they were made in).
         public static Object[] FindObjectsOfType(Type type)
         {
-            var list = new List<Object>();
-            foreach (Component c in Engine.Live())
-            {
-                if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) { list.Add(c); }
-            }
-            if (type == typeof(GameObject) || type == typeof(Object))
-            {
-                foreach (Component c in Engine.Live())
-                {
-                    if (c is Transform && c.gameObject.activeInHierarchy) { list.Add(c.gameObject); }
-                }
-            }
-            return list.ToArray();
+            return Array.FindAll(Engine.Live(), c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
         }
         public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }

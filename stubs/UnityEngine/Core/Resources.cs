@@ -18,7 +18,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;
-        public override string ToString() => text;
     }
 
     public class ScriptableObject : Object
@@ -46,7 +45,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type type)
         {
             path = Norm(path);
@@ -61,8 +59,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-
-        public static void UnloadUnusedAssets() { }
 
         static Object LoadNew(string path, Type type)
         {
@@ -100,10 +96,7 @@ namespace UnityEngine
             if (type.IsAbstract) { return null; }
             var o = (Object)Engine.Create(type);
             o.name = file;
-            if (json != null && o is ScriptableObject)
-            {
-                JsonConvert.PopulateObject(File.ReadAllText(json), o, Prefabs.Settings);
-            }
+            if (json != null) { JsonConvert.PopulateObject(File.ReadAllText(json), o, Prefabs.Settings); }
             return o;
         }
     }
@@ -113,50 +106,39 @@ namespace UnityEngine
     {
         internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { Converters = { new MathJsonConverter() } };
         static readonly JsonSerializer s_Json = JsonSerializer.Create(Settings);
-        static readonly Dictionary<string, List<Type>> s_Types = new Dictionary<string, List<Type>>();
-        static int s_Assemblies;
+        static readonly Dictionary<(string, Type), Type> s_Types = new Dictionary<(string, Type), Type>();
         static bool s_Probed;
 
+        // A class name (short, or full when ambiguous) in the stand-ins or in an assembly that uses them.
         internal static Type FindType(string name, Type baseType)
         {
-            for (int pass = 0; pass < 2; pass++)
+            if (s_Types.TryGetValue((name, baseType), out Type found)) { return found; }
+            for (int pass = 0; pass < 2 && found == null; pass++)
             {
-                Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
-                if (asms.Length != s_Assemblies)
+                if (pass == 1 && !s_Probed)
                 {
-                    s_Assemblies = asms.Length;
-                    s_Types.Clear();
-                    foreach (Assembly a in asms)
+                    // The game's assembly may not be loaded yet: load the assemblies beside the program.
+                    s_Probed = true;
+                    foreach (string f in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
                     {
-                        Type[] ts;
-                        try { ts = a.GetTypes(); }
-                        catch (ReflectionTypeLoadException e) { ts = e.Types.Where(t => t != null).ToArray(); }
-                        foreach (Type t in ts.Where(t => typeof(Object).IsAssignableFrom(t)))
-                        {
-                            foreach (string k in new[] { t.Name, t.FullName })
-                            {
-                                if (!s_Types.TryGetValue(k, out List<Type> l)) { s_Types[k] = l = new List<Type>(); }
-                                if (!l.Contains(t)) { l.Add(t); }
-                            }
-                        }
+                        try { Assembly.Load(AssemblyName.GetAssemblyName(f)); }
+                        catch (Exception) { }
                     }
                 }
-                if (s_Types.TryGetValue(name, out List<Type> found))
-                {
-                    List<Type> ok = found.Where(t => baseType.IsAssignableFrom(t)).ToList();
-                    if (ok.Count == 1) { return ok[0]; }
-                    if (ok.Count > 1) { Debug.LogError("Type name '" + name + "' is ambiguous: give its full name"); return null; }
-                }
-                if (s_Probed) { break; }
-                // The game's assembly may not be loaded yet: load the assemblies beside the program.
-                s_Probed = true;
-                foreach (string f in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-                {
-                    try { Assembly.Load(AssemblyName.GetAssemblyName(f)); }
-                    catch (Exception) { }
-                }
+                List<Type> ok = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name))
+                    .SelectMany(Types).Where(t => (t.Name == name || t.FullName == name) && baseType.IsAssignableFrom(t)).Distinct().ToList();
+                if (ok.Count > 1) { Debug.LogError("Type name '" + name + "' is ambiguous: give its full name"); return null; }
+                found = ok.FirstOrDefault();
             }
-            return null;
+            if (found != null) { s_Types[(name, baseType)] = found; }
+            return found;
+        }
+
+        static Type[] Types(Assembly a)
+        {
+            try { return a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
         internal static List<GameObject> BuildScene(string path)

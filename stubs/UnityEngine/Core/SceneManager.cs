@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int index) { this.name = name; buildIndex = index; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -28,7 +26,6 @@ namespace UnityEngine.SceneManagement
         internal static string PathOf(string name) => Path.Combine(Engine.ScenesPath, name + ".json");
 
         public static Scene GetActiveScene() => Engine.s_Active;
-        public static int sceneCountInBuildSettings => Names().Length;
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
