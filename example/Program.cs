@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using BlackHole.Global;
 using BlackHole.Player;
+using BlackHole.SceneObject;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -92,6 +93,9 @@ public static class Program
                 break;
             case "show":
                 Show();
+                break;
+            case "props":
+                ShowProps();
                 break;
             default:
                 Console.WriteLine("? " + string.Join(" ", w));
@@ -203,10 +207,25 @@ public static class Program
             foreach (var hole in go.GetComponentsInChildren<BlackHoleCtrl>())
             {
                 var d = hole.HoleData;
-                if (d == null) continue;
+                if (d == null || d.CurrentHoleData == null) continue;
                 var p = hole.transform.position;
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}",
                     d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState));
+            }
+        }
+    }
+
+    // The props and cars on the field; "transparent" while one hides the player's hole.
+    static void ShowProps()
+    {
+        foreach (var go in Engine.RootObjects())
+        {
+            foreach (var prop in go.GetComponentsInChildren<ObjBase>())
+            {
+                var p = prop.transform.position;
+                var renderer = prop.GetComponent<Renderer>();
+                bool clear = renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.name.StartsWith("Transparent");
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "prop: {0} at ({1:0.0}, {2:0.0}){3}", prop.name, p.x, p.z, clear ? " transparent" : ""));
             }
         }
     }

@@ -22,9 +22,15 @@ namespace PathologicalGames
         private readonly Dictionary<Transform, Transform> m_PrefabOf = new Dictionary<Transform, Transform>();
         private readonly List<Transform> m_Despawned = new List<Transform>();
 
+        // A pool already alive under that name stays; the later one (its scene loaded again) goes.
         private void Awake()
         {
             if (string.IsNullOrEmpty(poolName)) poolName = gameObject.name;
+            if (PoolManager.Pools.TryGetValue(poolName, out var live) && live != null && live != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
             if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
             foreach (string path in prefabPaths)
             {
@@ -89,12 +95,17 @@ namespace PathologicalGames
             return inst;
         }
 
-        // Instances destroyed with their scene are forgotten.
+        // Instances destroyed (or being destroyed) with their scene are forgotten.
+        private static bool Gone(Transform t)
+        {
+            return t == null || t.gameObject.m_Dying;
+        }
+
         private void Prune()
         {
-            m_Spawned.RemoveAll(t => t == null);
-            m_Despawned.RemoveAll(t => t == null);
-            foreach (var dead in new List<Transform>(m_PrefabOf.Keys).FindAll(t => t == null)) m_PrefabOf.Remove(dead);
+            m_Spawned.RemoveAll(Gone);
+            m_Despawned.RemoveAll(Gone);
+            foreach (var dead in new List<Transform>(m_PrefabOf.Keys).FindAll(Gone)) m_PrefabOf.Remove(dead);
         }
 
         public void Despawn(Transform instance)
@@ -105,7 +116,7 @@ namespace PathologicalGames
         // OnDespawned, then inactive under the given parent (or the pool), kept for reuse.
         public void Despawn(Transform instance, Transform parent)
         {
-            if (instance == null) return;
+            if (Gone(instance)) return;
             if (!m_Spawned.Remove(instance))
             {
                 Debug.LogWarning("SpawnPool " + poolName + ": " + instance.name + " is not spawned (already despawned?)");

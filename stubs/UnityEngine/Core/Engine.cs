@@ -355,6 +355,7 @@ namespace UnityEngine
             else if (o is GameObject g)
             {
                 List<GameObject> all = g.Subtree();
+                all.ForEach(x => x.m_Dying = true);
                 foreach (bool last in new[] { false, true })
                 {
                     foreach (GameObject x in all)

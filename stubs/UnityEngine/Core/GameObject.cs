@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Scene;        // false: a prefab asset (or a clone not yet placed)
         internal bool m_DontDestroy;  // belongs to the DontDestroyOnLoad scene
+        internal bool m_KeptSelf;     // DontDestroyOnLoad was called on this object itself
+        internal bool m_Dying;        // being destroyed (its OnDisable/OnDestroy calls are running)
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }

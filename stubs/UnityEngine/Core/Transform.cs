@@ -90,7 +90,7 @@ namespace UnityEngine
                 p.m_Children.Add(this);
                 if (g.m_Scene && p.m_GameObject.m_Scene) { g.SetSceneFlag(p.m_GameObject.m_DontDestroy); }
             }
-            else if (g.m_Scene) { Engine.s_Roots.Add(g); }
+            else if (g.m_Scene) { Engine.s_Roots.Add(g); g.SetSceneFlag(g.m_KeptSelf); }
             if (worldPositionStays)
             {
                 rotation = rot;

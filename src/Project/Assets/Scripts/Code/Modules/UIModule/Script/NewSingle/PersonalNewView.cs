@@ -94,6 +94,7 @@ public class PersonalNewView : UIWindowBase
     void ContinueBtn()
     {
         GameController.Instance.OnRestartGame();
+        DataManager.Instance.ResetRoundData();
         UIManager.Instance.CloseUIWindow<PersonalNewView>();
         UIManager.Instance.CloseUIWindow<OneSelfView>();
         SceneChangeManager.Instance.ReloadLevel(SceneType.Single);
