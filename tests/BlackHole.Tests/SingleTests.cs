@@ -32,7 +32,7 @@ public class SingleTests
     public void OneselfLoadsCountsDownAndRunsTheClock()
     {
         var run = HostRunner.Run(Start + "show\n" + string.Concat(Enumerable.Repeat("wait 0.1\nshow\n", 15))
-            + "wait 1\nshow\nwait 1\nshow\nwait 1\nshow\nwait 5\nshow\n", 11);
+            + "wait 1\nshow\nwait 1\nshow\nwait 1\nshow\nwait 5\nshow\nprops\n", 11);
         Clean(run);
         string s = After(run.Out, "persent_Text: \"0%\"");
         s = After(s, "persent_Text: \"100%\"");
@@ -47,6 +47,8 @@ public class SingleTests
         s = After(s, "timeCase/Time: \"02:55\"");
         Assert.Contains("hole: ", s);
         Assert.Contains("level 1 score 0 at (20.0, -25.0) Alive", s);
+        // The first car has left its born point on the lane at z = -5.
+        Assert.Matches(@"prop: Car_30000\d at \(-?\d+\.\d, -5\.0\)", s);
     }
 
     [Fact]
