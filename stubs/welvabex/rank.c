@@ -1,14 +1,12 @@
 /* Stand-in for the welvabex SDK's native library (not its code): the rank server and daily sign,
    kept in a file of the data folder. One local player: its user info (the default is registered
    once, a submitted one replaces it), its goods (registered defaults, then its own counts), and
-   per mode the scores it submitted, which make the leaderboard (highest first, at most 20). */
+   per mode its last submitted score, which makes its row of the leaderboard. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <time.h>
 #include "welvabex.h"
-
-#define LIST_MAX 20
 
 static const char *key(char *buf, const char *what, const char *mode, int id)
 {
@@ -41,16 +39,6 @@ static int get_int(const char *what, const char *mode, int id, int def)
     return v ? atoi(v) : def;
 }
 
-/* The mode's leaderboard scores, highest first. */
-static int scores(const char *mode, long long *out)
-{
-    const char *v = get("list", mode, 0);
-    int n = 0;
-    for (char *end; v && *v && n < LIST_MAX; v = *end ? end + 1 : end)
-        out[n++] = strtoll(v, &end, 10);
-    return n;
-}
-
 API int Welvabex_GameRank_updateRankInfoLocal(const char *mode_id, const char *rank_mode)
 {
     return 0;
@@ -69,17 +57,9 @@ API int Welvabex_GameRank_submitUserInfoSync(const char *mode_id, const char *us
 
 API int Welvabex_GameRank_submitRankScoreSync(const char *mode_id, const char *score)
 {
-    char *end, list[LIST_MAX * 24] = "";
-    long long s = score ? strtoll(score, &end, 10) : 0, all[LIST_MAX + 1];
+    char *end;
+    long long s = score ? strtoll(score, &end, 10) : 0;
     if (!score || !*score || *end) return 1;
-    int n = scores(mode_id, all), i = n;
-    while (i > 0 && all[i - 1] < s) i--;
-    memmove(all + i + 1, all + i, (n - i) * sizeof *all);
-    all[i] = s;
-    n = n < LIST_MAX ? n + 1 : LIST_MAX;
-    for (int j = 0; j < n; j++)
-        snprintf(list + strlen(list), sizeof list - strlen(list), j ? ",%lld" : "%lld", all[j]);
-    set("list", mode_id, 0, list);
     set_int("score", mode_id, 0, s);
     return 0;
 }
@@ -97,28 +77,18 @@ API void Welvabex_GameRank_getSelfInfo(const char *mode_id, char *paramBuffer, i
 /* "rank_list=[rank_id=1&score=S&<user info>,...]", read back with LyParam.getArrayLyParam. */
 API void Welvabex_GameRank_getRankInfo(const char *mode_id, const char *rank_mode, char *paramBuffer, int paramBufferSize)
 {
-    long long all[LIST_MAX];
-    int n = scores(mode_id, all);
-    const char *user = get("user", mode_id, 0);
-    size_t size = 64 + n * (64 + (user ? strlen(user) : 0));
+    const char *user = get("user", mode_id, 0), *score = get("score", mode_id, 0);
+    size_t size = 64 + (user ? strlen(user) : 0);
     char *out = malloc(size);
-    strcpy(out, "rank_list=[");
-    for (int i = 0; i < n; i++)
-        snprintf(out + strlen(out), size - strlen(out), "%srank_id=%d&score=%lld%s%s", i ? "," : "", i + 1, all[i],
-            user && *user ? "&" : "", user ? user : "");
-    strcat(out, "]");
+    if (score) snprintf(out, size, "rank_list=[rank_id=1&score=%s%s%s]", score, user ? "&" : "", user ? user : "");
+    else strcpy(out, "rank_list=[]");
     wx_copy(paramBuffer, paramBufferSize, out);
     free(out);
 }
 
 API int Welvabex_GameRank_getSelfRankId(const char *mode_id, const char *rank_mode)
 {
-    long long all[LIST_MAX];
-    const char *self = get("score", mode_id, 0);
-    int n = scores(mode_id, all);
-    for (int i = 0; self && i < n; i++)
-        if (all[i] == strtoll(self, NULL, 10)) return i + 1;
-    return -1;
+    return get("score", mode_id, 0) ? 1 : -1;
 }
 
 API void Welvabex_GameRank_getSelfRankScore(const char *mode_id, const char *rank_mode, char *paramBuffer, int paramBufferSize)

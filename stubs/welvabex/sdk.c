@@ -1,4 +1,4 @@
-/* Stand-in for the welvabex SDK's native library (not its code): SDK start, ads (never ready),
+/* Stand-in for the welvabex SDK's native library (not its code): SDK start, ads (never ready, each request one line to stderr),
    analytics and crash reports (one line each to stderr), pay (answers unpaid), share
    (unsupported) and the game services (exit dialog confirms, toasts on stdout, a bad-word list,
    a blank local icon for the promo and share buttons). Callbacks are called at once. */
@@ -24,9 +24,10 @@ API int Welvabex_Ads_isAdReady(const char *adPositionName) { return 0; }
 API int Welvabex_Ads_isAdReady2(const char *adPositionName, const char *type) { return 0; }
 API void Welvabex_Ads_switchOnAd(void) {}
 API void Welvabex_Ads_switchOffAd(void) {}
-API void Welvabex_Ads_openAd(const char *adPositionName) {}
+API void Welvabex_Ads_openAd(const char *adPositionName) { wx_log("ad", "%s not ready", adPositionName ? adPositionName : ""); }
 API void Welvabex_Ads_openAd3(const char *adPositionName, bool_cb openResult, void_cb onReward, void_cb onClose)
 {
+    Welvabex_Ads_openAd(adPositionName);
     if (openResult) openResult(0);
 }
 API void Welvabex_Ads_openAd2(const char *adPositionName, bool_cb openResult, void_cb onReward)

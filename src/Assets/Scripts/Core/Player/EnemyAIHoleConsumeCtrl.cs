@@ -25,12 +25,12 @@ namespace BlackHole.Player
                 if (currentSceneObjCtrl == null || currentSceneObjCtrl.gameObject != targetCollider.gameObject)
                 {
                     currentSceneObjCtrl = targetCollider.GetComponent<SceneObject.ObjBase>();
+                }
                     //屏蔽小电视机的吸收
                     if(currentSceneObjCtrl.GetObjectId()== "299991")
                     {
                         return false;
                     }
-                }
                 currentSceneObjData = currentSceneObjCtrl.GetObjectData();
 
                 if (m_BlackHoleCtrl.HoleData.CurrentHoleLevel > currentSceneObjData.ConsumeLevel)

@@ -44,7 +44,6 @@ namespace BlackHole.Battle {
 
                     if (BattleRankData.GetPlayerCount() == 1) {
                         isEnd = true;
-                        Singleton<GameController>.Instance.CheckSkinUnlock();
                         GarvedexGameKernel.Get<LocalDataMgr>().BattleTypeCount += 1;
                         GarvedexGameKernel.Get<LocalDataMgr>().RoundRankIdx = BattleRankData.GetPlayerCount();
                         UIManager.Instance.OpenUIWindow<BattleWinEndView>();
@@ -57,10 +56,10 @@ namespace BlackHole.Battle {
                         Global.GameRank.SubmitRankScore(score + string.Empty, delegate (int retcode) {
 
                         });
+                        Singleton<GameController>.Instance.CheckSkinUnlock();
                     }
                 } else {
                     isEnd = true;
-                    Singleton<GameController>.Instance.CheckSkinUnlock();
                     GarvedexGameKernel.Get<LocalDataMgr>().BattleTypeCount += 1;
                     GarvedexGameKernel.Get<LocalDataMgr>().RoundRankIdx = BattleRankData.GetPlayerCount() + 1;
                     UIManager.Instance.OpenUIWindow<BattleFailEndView>();
@@ -74,6 +73,7 @@ namespace BlackHole.Battle {
                     Global.GameRank.SubmitRankScore(score + string.Empty, delegate (int retcode) {
 
                     });
+                    Singleton<GameController>.Instance.CheckSkinUnlock();
                 }
             }
         }
