@@ -12,7 +12,7 @@ public class BattleWinEndView : UIWindowBase
     public Text Card;
     public Button Close_Button;
     public Button Continue_Button;
-    BattleWinEndViewMediator m_BattleWinEndViewMediator;
+    protected BattleWinEndViewMediator m_BattleWinEndViewMediator;
 
     public class ChangePlayerRankCommand : SimpleCommand
     {
@@ -32,9 +32,15 @@ public class BattleWinEndView : UIWindowBase
         }
     }
 
+    // The fail view is this view with the name of who swallowed you; both answer under one mediator name.
+    protected virtual BattleWinEndViewMediator CreateMediator()
+    {
+        return new BattleWinEndViewMediator(typeof(BattleWinEndViewMediator).Name, this);
+    }
+
     public override void OnInit()
     {
-        m_BattleWinEndViewMediator = new BattleWinEndViewMediator(typeof(BattleWinEndViewMediator).Name, this);
+        m_BattleWinEndViewMediator = CreateMediator();
         Rank = transform.Find("Rank").GetComponent<Text>();
         Card = transform.Find("Card").GetComponent<Text>();
         Close_Button = transform.Find("Close_Button").GetComponent<Button>();
@@ -63,7 +69,7 @@ public class BattleWinEndView : UIWindowBase
     private void CloseBtnEvent()
     {
         BattleRankData.ResetRankData();
-        UIManager.Instance.CloseUIWindow<BattleWinEndView>();
+        UIManager.Instance.CloseUIWindow(GetType().Name);
         UIManager.Instance.CloseUIWindow<BattlePlayView>();
         SceneChangeManager.Instance.BackToMainView(null);
     }
@@ -71,7 +77,7 @@ public class BattleWinEndView : UIWindowBase
     private void ReturnBtnEvent()
     {
         BattleRankData.ResetRankData();
-        UIManager.Instance.CloseUIWindow<BattleWinEndView>();
+        UIManager.Instance.CloseUIWindow(GetType().Name);
         UIManager.Instance.CloseUIWindow<BattlePlayView>();
         GameController.Instance.OnRestartGame();
         SceneChangeManager.Instance.ReloadLevel(SceneType.Battle);
