@@ -209,8 +209,10 @@ public static class Program
                 var d = hole.HoleData;
                 if (d == null || d.CurrentHoleData == null) continue;
                 var p = hole.transform.position;
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}",
-                    d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState));
+                var crown = hole.transform.Find("SizeScaler/ColliderScaleSyncHolder/Crown");
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}{6}",
+                    d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState,
+                    crown != null && crown.gameObject.activeInHierarchy ? " crown" : ""));
             }
         }
     }

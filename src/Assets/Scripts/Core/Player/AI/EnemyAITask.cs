@@ -63,6 +63,25 @@ namespace BlackHole.Player
         }
 
         /// <summary>
+        /// 范围内最近的、符合条件的黑洞
+        /// </summary>
+        protected BlackHoleCtrl NearestHole(System.Func<BlackHoleCtrl, bool> match)
+        {
+            BlackHoleCtrl nearest = null;
+            float minDis = float.MaxValue;
+            foreach (BlackHoleCtrl hole in m_AICtrl.sharedBlackHoles)
+            {
+                float dis = Distance(hole.transform.position);
+                if (match(hole) && dis < minDis)
+                {
+                    minDis = dis;
+                    nearest = hole;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
         /// 朝方向移动一小段（HopTime秒的路程），结束后重新判断
         /// </summary>
         protected void MoveHop(Vector3 dir, float maxDis)

@@ -9,17 +9,7 @@ namespace BlackHole.Player
     {
         public override TaskStatus OnUpdate()
         {
-            m_AICtrl.m_TargetEnemy = null;
-            float minDis = float.MaxValue;
-            foreach (BlackHoleCtrl hole in m_AICtrl.sharedBlackHoles)
-            {
-                float dis = Distance(hole.transform.position);
-                if (hole.HoleData.CurrentHoleLevel > SelfLevel && dis < minDis)
-                {
-                    minDis = dis;
-                    m_AICtrl.m_TargetEnemy = hole;
-                }
-            }
+            m_AICtrl.m_TargetEnemy = NearestHole(hole => hole.HoleData.CurrentHoleLevel > SelfLevel);
             return m_AICtrl.m_TargetEnemy != null ? TaskStatus.Success : TaskStatus.Failure;
         }
     }
