@@ -30,15 +30,16 @@ namespace behaviac
         }
     }
 
-    public abstract class CAgentMethodVoidBase : IMethod
+    // What every method wrapper shares: the instance it runs on ("Self") and its loading.
+    public abstract class CAgentMethodCommon : IMethod
     {
         protected string _instance = "Self";
 
-        protected CAgentMethodVoidBase()
+        protected CAgentMethodCommon()
         {
         }
 
-        protected CAgentMethodVoidBase(CAgentMethodVoidBase rhs)
+        protected CAgentMethodCommon(CAgentMethodCommon rhs)
         {
             _instance = rhs._instance;
         }
@@ -52,38 +53,40 @@ namespace behaviac
 
         public abstract void Run(Agent self);
 
-        public object GetValueObject(Agent self)
+        public abstract object GetValueObject(Agent self);
+    }
+
+    public abstract class CAgentMethodVoidBase : CAgentMethodCommon
+    {
+        protected CAgentMethodVoidBase()
+        {
+        }
+
+        protected CAgentMethodVoidBase(CAgentMethodVoidBase rhs) : base(rhs)
+        {
+        }
+
+        public override object GetValueObject(Agent self)
         {
             Run(self);
             return null;
         }
     }
 
-    public abstract class CAgentMethodBase<T> : IMethod
+    public abstract class CAgentMethodBase<T> : CAgentMethodCommon
     {
-        protected string _instance = "Self";
         protected CInstanceConst<T> _returnValue = new CInstanceConst<T>();
 
         protected CAgentMethodBase()
         {
         }
 
-        protected CAgentMethodBase(CAgentMethodBase<T> rhs)
+        protected CAgentMethodBase(CAgentMethodBase<T> rhs) : base(rhs)
         {
-            _instance = rhs._instance;
         }
-
-        public abstract IMethod Clone();
-
-        public virtual void Load(string instance, string[] paramStrs)
-        {
-            _instance = instance;
-        }
-
-        public abstract void Run(Agent self);
 
         // Runs the method on the agent and answers what it returned.
-        public object GetValueObject(Agent self)
+        public override object GetValueObject(Agent self)
         {
             Run(self);
             return _returnValue.value;
