@@ -55,7 +55,7 @@ public class SingleTests
     public void TheHoleEatsWhatItCoversGrowsAndSwallowsACar()
     {
         // Along the row, then north onto the cars' lane to wait for one, then south over a house.
-        var run = HostRunner.Run(Start + "wait 4.4\nmove 1 0\nwait 0.7\nshow\nwait 2.1\nmove 0 1\nwait 3.3\nmove 0 0\nshow\n"
+        var run = HostRunner.Run(Start + "wait 4.4\nmove 1 0\nwait 0.7\nshow\nwait 2.1\nprops\nmove 0 1\nwait 3.3\nmove 0 0\nshow\nprops\n"
             + "wait 3\nshow\nmove 0 -1\nwait 2\nmove 0 0\nshow\n", 12);
         Clean(run);
         string s = After(run.Out, ": \"+2\"");
@@ -69,6 +69,9 @@ public class SingleTests
         Assert.Contains(": \"+20\"", s);
         Assert.Contains("Slider/SliderValue: \"44.78%\"", s);
         Assert.Contains("level 5 score 60 at (43.7, -14.5)", s);
+        // The building stood between the camera and the hole on the row, and came back after.
+        string[] props = run.Out.Split("prop: Building_200601 at (43.5, -38.0)").Skip(1).Select(p => p.Split('\n')[0]).ToArray();
+        Assert.Equal(new[] { " transparent", "" }, props);
     }
 
     [Fact]
