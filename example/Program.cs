@@ -10,6 +10,7 @@ using BlackHole.Global;
 using BlackHole.Player;
 using BlackHole.SceneObject;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -161,23 +162,29 @@ public static class Program
 
     static void Click(string path)
     {
-        var target = Resolve(path);
-        var toggle = target != null ? target.GetComponent<Toggle>() : null;
-        var button = target != null ? target.GetComponent<Button>() : null;
-        if (target == null || !target.gameObject.activeInHierarchy || (toggle == null && button == null))
+        var target = Find<Selectable>(path);
+        var clickable = target as IPointerClickHandler;
+        if (target != null && clickable == null)
         {
             Console.WriteLine("not on screen: " + path);
-            return;
         }
-        if (toggle != null)
+        if (clickable != null)
         {
-            toggle.OnPointerClick(null);
+            clickable.OnPointerClick(null);
+            Step(1);
         }
-        else
+    }
+
+    // The active components of that type on the field, under every root object.
+    static IEnumerable<T> OnField<T>() where T : Component
+    {
+        foreach (var go in Engine.RootObjects())
         {
-            button.OnPointerClick(null);
+            foreach (var component in go.GetComponentsInChildren<T>())
+            {
+                yield return component;
+            }
         }
-        Step(1);
     }
 
     static void Show()
@@ -192,43 +199,34 @@ public static class Program
                 ShowWidgets(window, "");
             }
         }
-        foreach (var go in Engine.RootObjects())
+        foreach (var source in OnField<AudioSource>())
         {
-            foreach (var source in go.GetComponentsInChildren<AudioSource>())
+            if (source.isPlaying && source.clip != null)
             {
-                if (source.isPlaying && source.clip != null)
-                {
-                    Console.WriteLine("sound: " + source.clip.name + (source.loop ? " (loop)" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
-                }
+                Console.WriteLine("sound: " + source.clip.name + (source.loop ? " (loop)" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
             }
         }
-        foreach (var go in Engine.RootObjects())
+        foreach (var hole in OnField<BlackHoleCtrl>())
         {
-            foreach (var hole in go.GetComponentsInChildren<BlackHoleCtrl>())
-            {
-                var d = hole.HoleData;
-                if (d == null || d.CurrentHoleData == null) continue;
-                var p = hole.transform.position;
-                var crown = hole.transform.Find("SizeScaler/ColliderScaleSyncHolder/Crown");
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}{6}",
-                    d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState,
-                    crown != null && crown.gameObject.activeInHierarchy ? " crown" : ""));
-            }
+            var d = hole.HoleData;
+            if (d == null || d.CurrentHoleData == null) continue;
+            var p = hole.transform.position;
+            var crown = hole.transform.Find("SizeScaler/ColliderScaleSyncHolder/Crown");
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "hole: {0} level {1} score {2} at ({3:0.0}, {4:0.0}) {5}{6}",
+                d.PlayerName, d.CurrentHoleLevel, (int)d.CurrentScore_Total, p.x, p.z, hole.BlackHoleState,
+                crown != null && crown.gameObject.activeInHierarchy ? " crown" : ""));
         }
     }
 
     // The props and cars on the field; "transparent" while one hides the player's hole.
     static void ShowProps()
     {
-        foreach (var go in Engine.RootObjects())
+        foreach (var prop in OnField<ObjBase>())
         {
-            foreach (var prop in go.GetComponentsInChildren<ObjBase>())
-            {
-                var p = prop.transform.position;
-                var renderer = prop.GetComponent<Renderer>();
-                bool clear = renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.name.StartsWith("Transparent");
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "prop: {0} at ({1:0.0}, {2:0.0}){3}", prop.name, p.x, p.z, clear ? " transparent" : ""));
-            }
+            var p = prop.transform.position;
+            var renderer = prop.GetComponent<Renderer>();
+            bool clear = renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.name.StartsWith("Transparent");
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "prop: {0} at ({1:0.0}, {2:0.0}){3}", prop.name, p.x, p.z, clear ? " transparent" : ""));
         }
     }
 
