@@ -219,10 +219,12 @@ public static class Program
     }
 
     // The props and cars on the field; "transparent" while one hides the player's hole.
+    // A swallowed prop keeps its root active: ObjBase.DespawnObj turns its collider off.
     static void ShowProps()
     {
         foreach (var prop in OnField<ObjBase>())
         {
+            if (!prop.GetComponent<Collider>().enabled) continue;
             var p = prop.transform.position;
             var renderer = prop.GetComponent<Renderer>();
             bool clear = renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.name.StartsWith("Transparent");

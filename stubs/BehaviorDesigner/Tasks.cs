@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer's tasks (not its code): the task base, actions, conditionals and the Sequence and Selector composites.
+// Stand-in for Behavior Designer's tasks (not its code): the task base, actions and the Sequence and Selector composites.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +6,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus
     {
-        Inactive,
         Failure,
         Success,
         Running
@@ -17,8 +16,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         protected GameObject gameObject;
         protected Transform transform;
         private bool m_Running;
-
-        public BehaviorTree Owner { get; private set; }
 
         // Once, when the tree is built for its owner.
         public virtual void OnAwake()
@@ -48,7 +45,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         internal virtual void Bind(BehaviorTree owner)
         {
-            Owner = owner;
             gameObject = owner.gameObject;
             transform = owner.transform;
             OnAwake();
@@ -81,10 +77,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     public abstract class Action : Task
-    {
-    }
-
-    public abstract class Conditional : Task
     {
     }
 

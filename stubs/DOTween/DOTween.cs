@@ -9,12 +9,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic
-    }
-
-    public enum RotateMode
-    {
-        Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd
+        Linear, OutQuad
     }
 
     public abstract class Tween
@@ -30,21 +25,9 @@ namespace DG.Tweening
         internal abstract void Begin();
         internal abstract void Apply(float t);
 
-        public bool IsActive()
+        public void Kill()
         {
-            return !killed;
-        }
-
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
             killed = true;
-            if (complete)
-            {
-                if (!started) Begin();
-                Apply(1);
-                onComplete?.Invoke();
-            }
         }
 
         // One frame: a target that is gone ends the tween quietly; at the end, the end value and OnComplete.
@@ -151,40 +134,11 @@ namespace DG.Tweening
             s_Tweens.RemoveAll(t => t.killed);
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            var all = s_Tweens.ToArray();
-            foreach (var tween in all) tween.Kill(complete);
-            return all.Length;
-        }
-
-        internal static int Kill(object target, bool complete)
-        {
-            int n = 0;
-            foreach (var tween in s_Tweens.ToArray())
-            {
-                if (tween.target == target && !tween.killed)
-                {
-                    tween.Kill(complete);
-                    n++;
-                }
-            }
-            return n;
-        }
-
         internal static float Evaluate(Ease ease, float t)
         {
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
                 default: return t * (2 - t);
             }
         }
@@ -207,12 +161,12 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.position, v => target.position = v, endValue, duration, false);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, () => new Vector3(0, target.localPosition.y, 0), v =>
             {
@@ -222,12 +176,12 @@ namespace DG.Tweening
             }, new Vector3(0, endValue, 0), duration, false);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.eulerAngles, v => target.rotation = Quaternion.Euler(v), endValue, duration, true);
         }
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.localEulerAngles, v => target.localRotation = Quaternion.Euler(v), endValue, duration, true);
         }
@@ -235,11 +189,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, false);
-        }
-
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            return DOTween.Kill(target, complete);
         }
     }
 }

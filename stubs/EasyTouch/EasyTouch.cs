@@ -14,7 +14,7 @@ public static class ETCInput
     }
 
     // The host's finger: the joystick of that name is held in this direction (its length at most 1) from the
-    // next frame on, raising onMove each frame; Vector2.zero lets go (onMoveEnd once).
+    // next frame on, raising onMove each frame; Vector2.zero lets go.
     public static void SetJoystickAxis(string ctrlName, Vector2 axis)
     {
         float m = Mathf.Sqrt(axis.x * axis.x + axis.y * axis.y);
@@ -41,19 +41,7 @@ public class ETCJoystick : MonoBehaviour
     {
     }
 
-    [System.Serializable]
-    public class OnMoveEndHandler : UnityEvent
-    {
-    }
-
     public OnMoveHandler onMove = new OnMoveHandler();
-    public OnMoveEndHandler onMoveEnd = new OnMoveEndHandler();
-    private Vector2 m_Axis;
-
-    public Vector2 axisValue
-    {
-        get { return m_Axis; }
-    }
 
     private void Awake()
     {
@@ -68,10 +56,6 @@ public class ETCJoystick : MonoBehaviour
     private void Update()
     {
         ETCInput.s_Held.TryGetValue(name, out var held);
-        bool moving = held.x != 0 || held.y != 0;
-        bool wasMoving = m_Axis.x != 0 || m_Axis.y != 0;
-        m_Axis = held;
-        if (moving) onMove.Invoke(held);
-        else if (wasMoving) onMoveEnd.Invoke();
+        if (held.x != 0 || held.y != 0) onMove.Invoke(held);
     }
 }

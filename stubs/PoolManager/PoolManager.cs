@@ -46,11 +46,6 @@ namespace PathologicalGames
             if (PoolManager.Pools.TryGetValue(poolName, out var pool) && pool == this) PoolManager.Pools.Remove(poolName);
         }
 
-        public Dictionary<string, Transform> prefabs
-        {
-            get { return m_Prefabs; }
-        }
-
         public Transform Spawn(string prefabName)
         {
             return Spawn(prefabName, null);
@@ -63,11 +58,6 @@ namespace PathologicalGames
                 throw new KeyNotFoundException("SpawnPool " + poolName + ": no prefab named " + prefabName);
             }
             return Spawn(prefab, parent);
-        }
-
-        public Transform Spawn(Transform prefab)
-        {
-            return Spawn(prefab, null);
         }
 
         // A despawned instance of that prefab is reused, else one is made; it takes the prefab's place
@@ -126,11 +116,6 @@ namespace PathologicalGames
             instance.gameObject.BroadcastMessage("OnDespawned", this, SendMessageOptions.DontRequireReceiver);
             instance.gameObject.SetActive(false);
             instance.SetParent(parent != null ? parent : transform);
-        }
-
-        public bool IsSpawned(Transform instance)
-        {
-            return m_Spawned.Contains(instance);
         }
     }
 }

@@ -4,23 +4,17 @@ using System.Collections.Generic;
 
 public interface INotification
 {
-    string Name { get; }
-    object Body { get; set; }
-    string Type { get; set; }
+    object Body { get; }
 }
 
 public class Notification : INotification
 {
-    public Notification(string name, object body = null, string type = null)
+    public Notification(object body)
     {
-        Name = name;
         Body = body;
-        Type = type;
     }
 
-    public string Name { get; private set; }
-    public object Body { get; set; }
-    public string Type { get; set; }
+    public object Body { get; private set; }
 }
 
 public interface ICommand
@@ -38,7 +32,6 @@ public class SimpleCommand : ICommand
 public interface IMediator
 {
     string MediatorName { get; }
-    object ViewComponent { get; set; }
     void OnRegister();
     void OnRemove();
 }
@@ -48,11 +41,9 @@ public class Mediator : IMediator
     public Mediator(string mediatorName, object viewComponent = null)
     {
         MediatorName = mediatorName ?? GetType().Name;
-        ViewComponent = viewComponent;
     }
 
     public string MediatorName { get; protected set; }
-    public object ViewComponent { get; set; }
     public virtual void OnRegister() { }
     public virtual void OnRemove() { }
 }
@@ -89,11 +80,6 @@ public class Facade
         return mediator;
     }
 
-    public virtual bool HasMediator(string mediatorName)
-    {
-        return RetrieveMediator(mediatorName) != null;
-    }
-
     public virtual void RegisterCommand(string notificationName, Func<ICommand> commandFactory)
     {
         m_Commands[notificationName] = commandFactory;
@@ -104,17 +90,12 @@ public class Facade
         m_Commands.Remove(notificationName);
     }
 
-    public virtual bool HasCommand(string notificationName)
-    {
-        return m_Commands.ContainsKey(notificationName);
-    }
-
-    public virtual void SendNotification(string notificationName, object body = null, string type = null)
+    public virtual void SendNotification(string notificationName, object body)
     {
         Func<ICommand> factory;
         if (m_Commands.TryGetValue(notificationName, out factory))
         {
-            factory().Execute(new Notification(notificationName, body, type));
+            factory().Execute(new Notification(body));
         }
     }
 }

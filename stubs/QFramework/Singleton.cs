@@ -4,12 +4,7 @@ using UnityEngine;
 
 namespace QFramework
 {
-    public interface ISingleton
-    {
-        void OnSingletonInit();
-    }
-
-    public abstract class Singleton<T> : ISingleton where T : Singleton<T>
+    public abstract class Singleton<T> where T : Singleton<T>
     {
         private static T s_Instance;
 
@@ -30,14 +25,9 @@ namespace QFramework
         public virtual void OnSingletonInit()
         {
         }
-
-        public virtual void Dispose()
-        {
-            s_Instance = null;
-        }
     }
 
-    public abstract class MonoSingleton<T> : MonoBehaviour, ISingleton where T : MonoSingleton<T>
+    public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     {
         private static T s_Instance;
 

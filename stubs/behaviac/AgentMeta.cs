@@ -18,15 +18,14 @@ namespace behaviac
         private static readonly Dictionary<string, Type> s_TypesRegisted = new Dictionary<string, Type>();
         private readonly Dictionary<uint, IMethod> m_Methods = new Dictionary<uint, IMethod>();
 
-        public AgentMeta(uint signature = 0)
+        // The loader passes each type's signature; nothing reads it here.
+        public AgentMeta(uint signature)
         {
-            Signature = signature;
         }
 
         public static uint TotalSignature { get; set; }
         public static Dictionary<uint, AgentMeta> _AgentMetas_ { get { return s_AgentMetas; } }
         public static Dictionary<string, Type> TypesRegisted { get { return s_TypesRegisted; } }
-        public uint Signature { get; private set; }
 
         public static AgentMeta GetMeta(uint classId)
         {

@@ -66,7 +66,7 @@ static unsigned mask(int random)
     return x ^ (x >> 15);
 }
 
-API int Welvabex_EntryptInt_computeHash(int encryptInt, int random)
+static int Welvabex_EntryptInt_computeHash(int encryptInt, int random)
 {
     unsigned h = 2166136261u;
     unsigned parts[2] = { (unsigned)encryptInt, (unsigned)random };

@@ -1,11 +1,10 @@
-/* Stand-in for the welvabex SDK's native library (not its code): the rank server and daily sign,
+/* Stand-in for the welvabex SDK's native library (not its code): the rank server,
    kept in a file of the data folder. One local player: its user info (the default is registered
    once, a submitted one replaces it), its goods (registered defaults, then its own counts), and
    per mode its last submitted score, which makes its row of the leaderboard. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <time.h>
 #include "welvabex.h"
 
 static const char *key(char *buf, const char *what, const char *mode, int id)
@@ -37,11 +36,6 @@ static int get_int(const char *what, const char *mode, int id, int def)
 {
     const char *v = get(what, mode, id);
     return v ? atoi(v) : def;
-}
-
-API int Welvabex_GameRank_updateRankInfoLocal(const char *mode_id, const char *rank_mode)
-{
-    return 0;
 }
 
 API int Welvabex_GameRank_updateRankInfoNetSync(const char *mode_id, const char *rank_mode)
@@ -122,57 +116,4 @@ API int Welvabex_GameRank_useSelfGoods(const char *mode_id, int goodsId, int goo
     if (have < goodsNum) return 0;
     set_int("goods", mode_id, goodsId, have - goodsNum);
     return 1;
-}
-
-/* Dates are yyyymmdd in local time. */
-API int Welvabex_GameSign_getCurrentDate(void)
-{
-    time_t now = time(NULL);
-    struct tm *t = localtime(&now);
-    return (t->tm_year + 1900) * 10000 + (t->tm_mon + 1) * 100 + t->tm_mday;
-}
-
-static long days(int date)
-{
-    struct tm t = { .tm_year = date / 10000 - 1900, .tm_mon = date / 100 % 100 - 1, .tm_mday = date % 100, .tm_hour = 12 };
-    return (long)(timegm(&t) / 86400);
-}
-
-API int Welvabex_GameSign_getIntervalDay(int date1, int date2)
-{
-    return (int)labs(days(date2) - days(date1));
-}
-
-API int Welvabex_GameSign_getLastSignDate(const char *mode_id)
-{
-    return get_int("sign_date", mode_id, 0, 0);
-}
-
-API int Welvabex_GameSign_getSignNum(const char *mode_id)
-{
-    return get_int("sign_num", mode_id, 0, 0);
-}
-
-API void Welvabex_GameSign_resetSignNum(const char *mode_id)
-{
-    set_int("sign_num", mode_id, 0, 0);
-}
-
-API int Welvabex_GameSign_isNeedSign(const char *mode_id)
-{
-    return Welvabex_GameSign_getLastSignDate(mode_id) != Welvabex_GameSign_getCurrentDate();
-}
-
-API int Welvabex_GameSign_signSync(const char *mode_id)
-{
-    if (!Welvabex_GameSign_isNeedSign(mode_id)) return 1;
-    set_int("sign_date", mode_id, 0, Welvabex_GameSign_getCurrentDate());
-    set_int("sign_num", mode_id, 0, Welvabex_GameSign_getSignNum(mode_id) + 1);
-    return 0;
-}
-
-API int getLastAndCurrentIntervalSignDay(const char *mode_id)
-{
-    int last = Welvabex_GameSign_getLastSignDate(mode_id);
-    return last ? Welvabex_GameSign_getIntervalDay(last, Welvabex_GameSign_getCurrentDate()) : -1;
 }

@@ -15,7 +15,6 @@ typedef void (*pay_cb)(const char *);
 typedef void (*share_cb)(int, const char *);
 
 API void Welvabex_SdkLoader_init(void) {}
-API void Welvabex_SdkLoader_addSearchPath(const char *path) {}
 
 /* Ads: none is ever ready, so none opens and no reward or close follows. */
 API void Welvabex_Ads_addAdReadyChangedCallback(const char *adPositionName, bool_cb callback) {}
@@ -29,10 +28,6 @@ API void Welvabex_Ads_openAd3(const char *adPositionName, bool_cb openResult, vo
 {
     Welvabex_Ads_openAd(adPositionName);
     if (openResult) openResult(0);
-}
-API void Welvabex_Ads_openAd2(const char *adPositionName, bool_cb openResult, void_cb onReward)
-{
-    Welvabex_Ads_openAd3(adPositionName, openResult, onReward, NULL);
 }
 API void Welvabex_Ads_closeAd(const char *adPositionName) {}
 API void Welvabex_Ads_closeAllBannerAd(void) {}
@@ -75,17 +70,9 @@ API void Welvabex_Analytics_event4(const char *eventId, const char *attributes, 
 }
 
 /* Crash reports: one line on stderr. */
-static char scene_tag[256];
-API void Welvabex_LyCrash_printLog(int priority, const char *text) { wx_log("log", "[%d] %s", priority, S(text)); }
-API void Welvabex_LyCrash_setUserSceneTag(const char *tag) { wx_copy(scene_tag, sizeof scene_tag, S(tag)); }
-API void Welvabex_LyCrash_reportException2(int category, const char *type, const char *msg, const char *traceback, int quitProgram)
-{
-    wx_log("crash", "[%d%s%s] %s: %s%s\n%s", category, *scene_tag ? " " : "", scene_tag, S(type), S(msg),
-        quitProgram ? " (quit asked)" : "", S(traceback));
-}
 API void Welvabex_LyCrash_reportException(int category, const char *type, const char *msg, const char *traceback)
 {
-    Welvabex_LyCrash_reportException2(category, type, msg, traceback, 0);
+    wx_log("crash", "[%d] %s: %s\n%s", category, S(type), S(msg), S(traceback));
 }
 
 /* Pay: no billing here; every order answers unpaid (PayResult 0) unless a test set otherwise. */

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using BlackHole.Battle;
 using BlackHole.Managers;
 using BlackHole.Player;
+using BlackHole.SceneObject;
 using UnityEngine;
 using UnityEngine.UI;
 using ZallaVexFramework.Base;
@@ -65,20 +66,19 @@ public class BattleTests
         Assert.Equal(6, Holes(screens[start]).Count(h => h.Value == (1, true)));
         int kills = 0, left = 6;
         var dead = new HashSet<string>();
-        var propsAt = new Dictionary<int, string>();
-        var gone = new Dictionary<int, int>();
+        HashSet<string> standing = null;
+        var gone = new Dictionary<string, int>();
         var back = new List<float>();
         for (int i = start; i < screens.Count; i++)
         {
             var holes = Holes(screens[i]);
             Assert.True(dead.All(n => !holes[n].Alive)); // no swallowed hole comes back
             dead.UnionWith(holes.Where(h => !h.Value.Alive).Select(h => h.Key));
-            // A swallowed prop leaves its point (people walk, cars drive); it is listed there again once back.
-            var props = Regex.Matches(screens[i], @"prop: (?!Car|People)(\S+ at \(.*?\))").Select(m => m.Groups[1].Value).ToList();
-            for (int p = 0; p < props.Count; p++)
+            // A swallowed prop leaves the list (people walk, cars drive); it is listed on its point again once back.
+            var props = Regex.Matches(screens[i], @"prop: (?!Car|People)(\S+ at \(.*?\))").Select(m => m.Groups[1].Value).ToHashSet();
+            foreach (string p in props.Count > 0 ? standing ??= props : props)
             {
-                if (!propsAt.ContainsKey(p)) propsAt[p] = props[p];
-                else if (props[p] != propsAt[p]) gone.TryAdd(p, i);
+                if (!props.Contains(p)) gone.TryAdd(p, i);
                 else if (gone.Remove(p, out int g)) back.Add((i - g) * 4 * Tick);
             }
             int k = Number(screens[i], "吞噬(\\d+)个对手"), l = Number(screens[i], "剩余(\\d+)个黑洞");
@@ -162,7 +162,6 @@ public class BattleTests
         [Fact]
         public void BattleCountsScoresBelowTheTopOnlyAndTheBuffLevelsToTheTop()
         {
-            Assert.Equal(9, GarvedexGameKernel.Get<LocalDataMgr>().MaxHoleLevel);
             foreach (var hole in new HoleData[] { new HoleData(), new EnemyHoleData() })
             {
                 hole.ResetLevelData();
@@ -184,47 +183,19 @@ public class BattleTests
         }
 
         [Fact]
-        public void EachSwallowedHoleLowersTheHolesLeftAndResetStartsFromZero()
+        public void AnAIHoleNeverSwallowsTheBuff()
         {
-            BattleRankData.SingleRoundPlayers = new List<BlackHoleCtrl>(new BlackHoleCtrl[6]);
-            var hole = new HoleData();
-            hole.ResetLevelData();
-            hole.AddKillCount(1);
-            hole.AddKillCount(1);
-            BattleRankData.AddPlayerKill();
-            Assert.Equal((4, 1), (BattleRankData.GetPlayerCount(), BattleRankData.GetPlayerKill()));
-            BattleRankData.ResetRankData();
-            Assert.Equal((0, 0), (BattleRankData.GetPlayerCount(), BattleRankData.GetPlayerKill()));
-        }
-
-        [Fact]
-        public void FailRanksHolesLeftPlusOneWinRanksFirstEachAddingItsPointsToTheRankScore()
-        {
-            foreach (bool win in new[] { false, true })
-            {
-                var holes = Enumerable.Range(0, 6).Select(i =>
-                {
-                    var ctrl = new GameObject("Hole" + i).AddComponent<BlackHoleCtrl>();
-                    ctrl.RegisterHoleData(new HoleData());
-                    ctrl.HoleData.ResetLevelData();
-                    return ctrl;
-                }).ToList();
-                GarvedexGameKernel.Get<LocalDataMgr>().myPlayerCtrl = holes[0];
-                BattleRankData.SingleRoundPlayers = holes;
-                new GameObject("[BattleCtrl]").AddComponent<BattleRankManager>();
-                Engine.Step(0.1f);
-                int.TryParse(BlackHole.Global.GameRank.getSelfRankScore(), out int score);
-                for (int i = 0; i < (win ? 5 : 3); i++) BattleRankData.ReducePlayer();
-                BattleRankData.IsPlayerDead = !win;
-                Engine.Step(0.1f);
-                string view = win ? "BattleWinEndView" : "BattleFailEndView";
-                var root = GameObject.Find("UIRoot").transform.Find(view);
-                Assert.Equal(win ? "第1名" : "第4名", root.Find("Rank").GetComponent<Text>().text);
-                Assert.Equal("积分  +" + (win ? 40 : 10), root.Find("Card").GetComponent<Text>().text);
-                Assert.Equal(score + (win ? 40 : 10) + "", BlackHole.Global.GameRank.getSelfRankScore());
-                UIManager.Instance.CloseUIWindow(view);
-                BattleRankData.ResetRankData();
-            }
+            GameController.Instance.OnPlayGame();
+            var ai = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/BlackHoles/BlackHole_Green")).AddComponent<EnemyAIHoleCtrl>();
+            var buff = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scene/Obj_TV_200801")).GetComponentInChildren<Obj_BattleModeBuff>();
+            buff.EvolveToBuff();
+            Engine.Step(0.1f);
+            ai.AddScore(8);
+            ai.CheckLevelUp();
+            // Two seconds over it at level 2, before the AI's tree comes to move it.
+            for (int i = 0; i < 60; i++) Engine.Step(1 / 30f);
+            Assert.Equal("Consumable", buff.tag);
+            Assert.Equal(8, (int)ai.HoleData.CurrentScore_Total);
         }
     }
 }

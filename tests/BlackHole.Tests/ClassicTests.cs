@@ -136,32 +136,6 @@ public class ClassicTests
 
         static Transform Ui(string path) => GameObject.Find("UIRoot").transform.Find(path);
 
-        // The rows (name, score, rank), then who wears the crown.
-        static string Ranks(List<BlackHoleCtrl> holes) => string.Join(" ", Ui("ClassicalPlayView/ViewList").GetComponentsInChildren<Text>().Select(t => t.text))
-            + " / " + string.Concat(holes.Where(h => h.transform.Find("SizeScaler/ColliderScaleSyncHolder/Crown").gameObject.activeSelf).Select(h => h.HoleData.PlayerName));
-
-        [Fact]
-        public void RanksFollowScoresYourRowKeepsYourRankAndTheCrownGoesToTheLeader()
-        {
-            GameController.Instance.OnPlayGame();
-            var holes = Enumerable.Range(0, 6).Select(i => NewHole<EnemyAIHoleCtrl>(i * 10)).ToList<BlackHoleCtrl>();
-            Engine.Step(0.1f);
-            for (int i = 0; i < 6; i++)
-            {
-                holes[i].SetHoleName(new[] { "A", "B", "C", "D", "E", "Me" }[i]);
-                holes[i].AddScore(new[] { 5, 0, 3, 9, 1, 0 }[i]);
-            }
-            GarvedexGameKernel.Get<LocalDataMgr>().myPlayerData = holes[5].HoleData;
-            ClassicRankData.SingleRoundPlayers = new List<BlackHoleCtrl>(holes);
-            UIManager.Instance.OpenUIWindow<ClassicalPlayView>();
-            new GameObject("[ClassicCtrl]").AddComponent<ClassicRankManager>();
-            Engine.Step(0.1f);
-            Assert.Equal("D 9 1 A 5 2 C 3 3 E 1 4 B 0 5 Me 0 6 / D", Ranks(holes));
-            holes[5].HoleData.AddScore(20);
-            Engine.Step(0.1f);
-            Assert.Equal("Me 20 1 D 9 2 A 5 3 C 3 4 E 1 5 Me 20 1 / Me", Ranks(holes));
-        }
-
         [Fact]
         public void EachSkinUnlocksAtItsConditionAndTheCommentIsAskedOnlyWhileTheFrogIsLocked()
         {

@@ -29,6 +29,11 @@ public class MenuTests
     public void SettingsAreSubmittedKeptAfterARestartAndBadNamesRefused()
     {
         string data = HostRunner.NewDataFolder();
+        // Opened and confirmed untouched, a fresh install keeps its stored sex and head.
+        HostRunner.Run("wait 1\n" + Settings + "click SetNewView/sure_Button\n", 1, data);
+        setenv("WELVABEX_DATA_DIR", data, 1);
+        var info = WelvaBexRank.getSelfInfo(AppConst.mode_id);
+        Assert.Equal((0, "0"), (info.sex, info.head_id));
         var first = HostRunner.Run("wait 1\n" + Settings + "type SetNewView/name/name_Input Hole\n"
             + "click SetNewView/sex/mansexcase_Toggle\nslide SetNewView/Music_Slider 0.3\n"
             + "slide SetNewView/Audio_Slider 0.6\nclick SetNewView/sure_Button\nwait 1\nshow\n", 1, data);
@@ -39,8 +44,8 @@ public class MenuTests
         var second = HostRunner.Run("wait 1\n" + Settings + "show\ntype SetNewView/name/name_Input 傻逼\n"
             + "click SetNewView/sure_Button\n", 2, data);
         Assert.Contains("name/name_Input: input \"Hole\"", second.Out);
-        Assert.Contains("sex/mansexcase_Toggle: toggle on", second.Out);
-        Assert.Contains("sex/womansexcase_Toggle: toggle off", second.Out);
+        Assert.Contains("photo-size/man: image", second.Out);
+        Assert.DoesNotContain("photo-size/woman: image", second.Out);
         Assert.Contains("Music_Slider: slider 0.3", second.Out);
         Assert.Contains("Audio_Slider: slider 0.6", second.Out);
         Assert.Contains("toast: 名字中含有非法字符,请重新输入", second.Out);

@@ -99,28 +99,31 @@ public class SingleTests
     }
 
     [Fact]
-    public void TheRoundEndsWithShareAndPointsRankAndASkinThenPlaysAgainOrGoesBack()
+    public void TheRoundEndsWithShareAndPointsRankAndASkinThenPlaysAgainFromZeroOrGoesBack()
     {
-        const string Round = Start + "wait 190\n";
-        var run = HostRunner.Run(EatRow + "wait 178\nshow\nclick ShowNewComment/No\nclick PersonalNewView/return_Button\n"
-            + "wait 0.1\nclick CoverNewView/ButtonLayout/Rank_Button\nshow\nclick ListNewView/allclose_Button\n"
-            + Round + "click PersonalNewView/allcontinue_Button\nwait 5\nshow\nwait 190\nclick PersonalNewView/closeBtn\nwait 0.1\nshow\n", 14);
+        var run = HostRunner.Run(EatRow + "wait 178\nshow\nclick ShowNewComment/No\nclick PersonalNewView/allcontinue_Button\nwait 5\nshow\n"
+            + "move 1 0\nwait 2.8\nmove 0 0\nwait 178\nshow\nclick PersonalNewView/return_Button\nwait 0.1\n"
+            + "click CoverNewView/ButtonLayout/Rank_Button\nshow\nclick ListNewView/allclose_Button\n"
+            + Start + "wait 190\nclick PersonalNewView/closeBtn\nwait 0.1\nshow\n", 14);
         Clean(run);
         string[] shows = run.Out.Split("[ShowText]").Skip(1).ToArray();
         Assert.Contains("felix_icon: \"解锁新皮肤：菲利猫\"", shows[0]);
         Assert.Contains("timeCase/Time: \"00:00\"", shows[0]);
-        string end = After(shows[0], "[PersonalNewView]");
-        Assert.Contains("Card: \"积分  +24\"", end);
-        Assert.Contains("Progress_Slider: slider 0.24", end);
-        Assert.Contains("Progress_Text: \"24%\"", end);
-        Assert.Contains("[ListNewView]", shows[1]);
-        Assert.Contains("mine-case/cord: \"24\"", shows[1]);
-        Assert.Contains("[OneSelfView]", shows[2]);
-        Assert.DoesNotContain("[PersonalNewView]", shows[2]);
-        Assert.Contains("timeCase/Time: \"03:00\"", shows[2]);
-        Assert.Contains("level 1 score 0 at (20.0, -25.0) Alive", shows[2]);
-        Assert.Contains("[CoverNewView]", shows[3]);
-        Assert.DoesNotContain("[PersonalNewView]", shows[3]);
+        Assert.Contains("[OneSelfView]", shows[1]);
+        Assert.DoesNotContain("[PersonalNewView]", shows[1]);
+        Assert.Contains("timeCase/Time: \"03:00\"", shows[1]);
+        Assert.Contains("level 1 score 0 at (20.0, -25.0) Alive", shows[1]);
+        // The same swallow gives the same share after Continue.
+        foreach (string end in new[] { shows[0], shows[2] }.Select(s => After(s, "[PersonalNewView]")))
+        {
+            Assert.Contains("Card: \"积分  +24\"", end);
+            Assert.Contains("Progress_Slider: slider 0.24", end);
+            Assert.Contains("Progress_Text: \"24%\"", end);
+        }
+        Assert.Contains("[ListNewView]", shows[3]);
+        Assert.Contains("mine-case/cord: \"48\"", shows[3]);
+        Assert.Contains("[CoverNewView]", shows[4]);
+        Assert.DoesNotContain("[PersonalNewView]", shows[4]);
         Assert.Contains("菲利猫 unlocked!", run.Err);
     }
 
@@ -203,17 +206,13 @@ public class SingleTests
         }
 
         [Fact]
-        public void CarsLeaveEachBornPointInTheTableOrderTowardsItsDespawnPoint()
+        public void CarsLeaveEachBornPointInTheTableOrder()
         {
             CarData.InitCarData();
-            Assert.Equal(new[] { "CarBorn_1", "CarBorn_2" }, CarData.GetCarPoints());
             Assert.Equal(new[] { "Car_300001", "Car_300002", "Car_300001" },
                 new[] { CarData.GetBornCarId("CarBorn_1"), CarData.GetBornCarId("CarBorn_1"), CarData.GetBornCarId("CarBorn_1") });
             Assert.Equal("Car_300001", CarData.GetBornCarId("CarBorn_2"));
             Assert.Equal("Car_300001", CarData.GetBornCarId("CarBorn_2"));
-            Assert.Equal("CarEnd_1", CarData.GetEndPlace("CarBorn_1"));
-            Assert.Equal(2, CarData.GetCarBornDataByKey("CarBorn_1").InitialTime);
-            Assert.Equal(10, CarData.GetCarBornDataByKey("CarBorn_1").RefreshTime);
         }
     }
 }

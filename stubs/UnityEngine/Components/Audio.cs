@@ -3,15 +3,13 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
-    // Playing is plain state: Play starts it, Stop or Pause ends it; nothing ends by itself.
+    // Playing is plain state: Play starts it, Stop ends it; nothing ends by itself.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public float pitch = 1;
         private float m_Volume = 1;
         private bool m_Playing;
@@ -35,15 +33,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-        }
-
-        public void Pause()
-        {
-            m_Playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-        {
         }
     }
 }

@@ -72,11 +72,6 @@ namespace UnityEngine
             Physics.Hook();
         }
 
-        public void AddForce(Vector3 force)
-        {
-            m_Force += force;
-        }
-
         // The torque is not simulated: the force acts on the body as a whole.
         public void AddForceAtPosition(Vector3 force, Vector3 position)
         {
@@ -104,34 +99,21 @@ namespace UnityEngine
             m_Direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
+        public Vector3 origin { get; }
 
         public Vector3 direction
         {
             get { return m_Direction; }
-            set { m_Direction = value.normalized; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + m_Direction * distance;
         }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
 
         public Transform transform
         {
             get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.GetComponent<Rigidbody>() : null; }
         }
     }
 
@@ -272,11 +254,6 @@ namespace UnityEngine
             return s_Methods[(type, name)] = found;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-        }
-
         // Every enabled collider (triggers too) in the layer mask whose world bounds the ray enters within
         // maxDistance; as Unity, not one that the ray starts inside.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -287,7 +264,7 @@ namespace UnityEngine
                 if ((layerMask & 1 << c.gameObject.layer) == 0) continue;
                 if (Enter(c.bounds, ray, out float d) && d <= maxDistance)
                 {
-                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+                    hits.Add(new RaycastHit { collider = c });
                 }
             }
             return hits.ToArray();

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Color color = Color.white;
-
         public Material()
         {
         }
@@ -12,7 +10,6 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            color = source.color;
         }
     }
 
@@ -42,19 +39,14 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { name = texture != null ? texture.name : "" };
         }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         private Material m_Material;
         private bool m_Instanced;
 

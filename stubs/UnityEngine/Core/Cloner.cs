@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
             if (Object.Dead(original)) { throw new ArgumentException("The Object you want to instantiate is null."); }
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -36,11 +36,6 @@ namespace UnityEngine
             {
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
-                if (worldStays)
-                {
-                    t.rotation = src.transform.rotation;
-                    t.position = src.transform.position;
-                }
             }
             else if (!pos.HasValue)
             {

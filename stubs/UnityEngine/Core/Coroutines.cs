@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_Method;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal object m_Wait;
@@ -31,7 +29,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -47,19 +44,5 @@ namespace UnityEngine
         readonly Func<bool> m_P;
         public WaitUntil(Func<bool> predicate) { m_P = predicate; }
         public override bool keepWaiting => !m_P();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_P;
-        public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting => m_P();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Engine.s_Real + time; }
-        public override bool keepWaiting => Engine.s_Real + 1e-6 < m_Until;
     }
 }

@@ -28,8 +28,8 @@ namespace UnityEngine
         internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> s_Methods = new Dictionary<(Type, string, bool), MethodInfo>();
-        internal static double s_Time, s_Real;
-        internal static float s_Dt, s_UDt, s_TimeScale = 1f;
+        internal static double s_Time;
+        internal static float s_Dt, s_TimeScale = 1f;
         internal static int s_Frame;
         internal static string s_DataPath = Directory.GetCurrentDirectory();
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysNext = new HashSet<KeyCode>();
@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in s_Roots.ToArray()) { DestroyNow(g); }
             s_Roots.Clear(); s_Live.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear();
-            s_Time = s_Real = 0; s_Dt = s_UDt = 0; s_TimeScale = 1f; s_Frame = 0;
+            s_Time = 0; s_Dt = 0; s_TimeScale = 1f; s_Frame = 0;
             s_Keys.Clear(); s_KeysNext.Clear();
             s_PendingScene = null; s_PendingOp = null; s_Active = default(Scene);
             QuitRequested = false;
@@ -70,8 +70,8 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             s_Frame++;
-            s_UDt = dt; s_Dt = dt * s_TimeScale;
-            s_Time += s_Dt; s_Real += dt;
+            s_Dt = dt * s_TimeScale;
+            s_Time += s_Dt;
             s_Keys.Clear(); s_Keys.UnionWith(s_KeysNext); s_KeysNext.Clear();
             if (s_PendingScene != null) { LoadPendingScene(); }
             RunStarts();
@@ -152,7 +152,7 @@ namespace UnityEngine
             }
         }
 
-        // Used by SendMessage, Invoke and StartCoroutine(string): no argument or one.
+        // Used by BroadcastMessage and InvokeRepeating: no argument or one.
         internal static object CallByName(MonoBehaviour target, string name, object arg, out bool found)
         {
             found = Method(target.GetType(), name, true) != null;
@@ -236,7 +236,7 @@ namespace UnityEngine
                     b.m_StartQueued = false;
                     if (b.m_Destroyed || !b.m_On || b.m_Started) { continue; }
                     b.m_Started = true;
-                    if (Call(b, "Start") is IEnumerator e && b is MonoBehaviour mb) { StartCoroutine(mb, e, "Start"); }
+                    if (Call(b, "Start") is IEnumerator e && b is MonoBehaviour mb) { StartCoroutine(mb, e); }
                 }
             }
         }
@@ -251,7 +251,7 @@ namespace UnityEngine
 
         // ---- coroutines and Invoke ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e)
         {
             if (e == null) { return null; }
             if (owner.m_Destroyed || !owner.gameObject.activeInHierarchy)
@@ -259,7 +259,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Root = e, m_Method = method };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(e);
             owner.m_Coroutines.Add(c);
             s_Coroutines.Add(c);
@@ -398,11 +398,11 @@ namespace UnityEngine
             {
                 if (!g.m_DontDestroy) { DestroyNow(g); }
             }
-            s_Active = new Scene(name, SceneManager.IndexOf(name));
+            s_Active = new Scene(name);
             List<GameObject> roots = Prefabs.BuildScene(SceneManager.PathOf(name));
             roots.ForEach(r => Adopt(r, false, false));
             roots.ForEach(RefreshTree);
-            if (op != null) { op.progress = 1f; op.isDone = true; }
+            if (op != null) { op.isDone = true; }
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject (not Unity's code): components, activity, tags, layers, Find and messages.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,12 +14,7 @@ namespace UnityEngine
         internal bool m_KeptSelf;     // DontDestroyOnLoad was called on this object itself
         internal bool m_Dying;        // being destroyed (its OnDisable/OnDestroy calls are running)
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) { AddComponent(t); }
-        }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -41,7 +35,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_Scene && ActiveChain;
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal bool ActiveChain
         {
@@ -154,15 +147,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Engine.Message(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool any = false;
@@ -194,17 +178,6 @@ namespace UnityEngine
                 if (g.name == name) { return g; }
             }
             return null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (GameObject g in ActiveObjects())
-            {
-                if (g.tag == tag) { l.Add(g); }
-            }
-            return l.ToArray();
         }
     }
 

@@ -14,16 +14,11 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         internal byte[] m_Bytes = new byte[0];
-        public TextAsset() { }
-        public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
-        public byte[] bytes => m_Bytes;
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { var o = (ScriptableObject)Engine.Create(type); o.name = ""; return o; }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public static class Resources

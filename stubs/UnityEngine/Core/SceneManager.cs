@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (not Unity's code): scenes are Engine.ScenesPath/<name>.json, loaded at the next frame.
-using System;
 using System.IO;
 using UnityEngine;
 
@@ -7,35 +6,17 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal Scene(string name, int index) { this.name = name; buildIndex = index; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public int buildIndex { get; }
     }
 
     public static class SceneManager
     {
-        // Build indexes: the scene files in name order.
-        static string[] Names()
-        {
-            if (!Directory.Exists(Engine.ScenesPath)) { return new string[0]; }
-            string[] a = Array.ConvertAll(Directory.GetFiles(Engine.ScenesPath, "*.json"), f => Path.GetFileNameWithoutExtension(f));
-            Array.Sort(a, StringComparer.Ordinal);
-            return a;
-        }
-        internal static int IndexOf(string name) => Array.IndexOf(Names(), name);
         internal static string PathOf(string name) => Path.Combine(Engine.ScenesPath, name + ".json");
 
         public static Scene GetActiveScene() => Engine.s_Active;
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            string[] n = Names();
-            if (sceneBuildIndex >= 0 && sceneBuildIndex < n.Length) { return LoadSceneAsync(n[sceneBuildIndex]); }
-            Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded");
-            return null;
-        }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (!File.Exists(PathOf(sceneName)))
@@ -44,7 +25,7 @@ namespace UnityEngine.SceneManagement
                 return null;
             }
             Engine.s_PendingScene = sceneName;
-            Engine.s_PendingOp = new AsyncOperation { progress = 0.9f };
+            Engine.s_PendingOp = new AsyncOperation();
             return Engine.s_PendingOp;
         }
     }

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.s_Time;
         public static float deltaTime => Engine.s_Dt;
-        public static float unscaledDeltaTime => Engine.s_UDt;
-        public static float realtimeSinceStartup => (float)Engine.s_Real;
         public static int frameCount => Engine.s_Frame;
         public static float timeScale
         {
@@ -40,11 +38,8 @@ namespace UnityEngine
         static string Text(object o) => o == null ? "Null" : o.ToString();
 
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), new StackTrace(1, true).ToString()); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { LogException(exception, null); }
         public static void LogException(Exception exception, Object context)
         {
@@ -53,18 +48,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void Raise(string condition, string trace, LogType type) { logMessageReceived?.Invoke(condition, trace, type); }
 
-        public static string persistentDataPath => Engine.s_DataPath;
-        // The game runs as on the device that the SDK's native stand-in stands for.
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static void Quit() { Engine.QuitRequested = true; }
     }
 
@@ -74,7 +63,6 @@ namespace UnityEngine
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
             public Dictionary<string, float> Floats = new Dictionary<string, float>();
-            public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
         static Store s_Store;
         static string FilePath => Path.Combine(Engine.s_DataPath, "PlayerPrefs.json");
@@ -96,26 +84,20 @@ namespace UnityEngine
             Directory.CreateDirectory(Engine.s_DataPath);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented));
         }
-        static void Remove(string key) { Data.Ints.Remove(key); Data.Floats.Remove(key); Data.Strings.Remove(key); }
+        static void Remove(string key) { Data.Ints.Remove(key); Data.Floats.Remove(key); }
 
         public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_Store = new Store(); Save(); }
+        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key);
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.s_Keys.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.s_Keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => Engine.s_Keys.Contains(key);
     }
 
     // Unity's Random: xorshift128, seeded as Unity seeds it.
@@ -154,12 +136,7 @@ namespace UnityEngine
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
             "TransparentObj", "Player", "Obj", "Hole"
         };
-        int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask m) => m.m_Mask;
-        public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : s_Names.IndexOf(layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Count ? s_Names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -180,9 +157,4 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

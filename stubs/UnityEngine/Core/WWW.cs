@@ -4,23 +4,17 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
-            if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) { error = "Cannot connect to destination host"; }
-            else if (!File.Exists(path)) { error = "Cannot open file: " + path; }
-            else { bytes = File.ReadAllBytes(path); }
+            bool remote = url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase);
+            if (!remote && File.Exists(path)) { bytes = File.ReadAllBytes(path); }
             isDone = true;
         }
-        public string url { get; }
         public bool isDone { get; }
-        public float progress => 1f;
-        public string error { get; }
         public byte[] bytes { get; } = new byte[0];
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture
         {
             get
@@ -31,6 +25,5 @@ namespace UnityEngine
             }
         }
         public override bool keepWaiting => !isDone;
-        public void Dispose() { }
     }
 }

@@ -1,10 +1,6 @@
 // Stand-in for Unity's UnityEngine.EventSystems (not Unity's code): the pointer-click path a press takes.
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour
-    {
-    }
-
     public class BaseEventData
     {
     }

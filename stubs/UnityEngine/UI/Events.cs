@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     // Listeners added at run time are [NonSerialized]: Instantiate does not copy them.
     [Serializable]
@@ -25,11 +24,6 @@ namespace UnityEngine.Events
         public void AddListener(TAction call)
         {
             Calls.Add(call);
-        }
-
-        public void RemoveListener(TAction call)
-        {
-            Calls.Remove(call);
         }
 
         public void RemoveAllListeners()

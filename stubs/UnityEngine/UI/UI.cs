@@ -56,8 +56,8 @@ namespace UnityEngine.UI
             }
         }
 
-        // Unity only highlights the selected control; a Toggle also turns on (see Toggle.Select).
-        public virtual void Select()
+        // Unity only gives the selected control focus; nothing here draws it.
+        public void Select()
         {
         }
     }
@@ -133,12 +133,6 @@ namespace UnityEngine.UI
             if (IsActive() && IsInteractable()) Pressed(() => isOn = !isOn);
         }
 
-        // The code selects the toggle that stands for the stored choice: here that choice turns on.
-        public override void Select()
-        {
-            isOn = true;
-        }
-
         // A cloned window's group learns its toggles as they come on.
         protected virtual void OnEnable()
         {
@@ -192,7 +186,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         private float m_MinValue;
         private float m_MaxValue = 1;
-        private bool m_WholeNumbers;
         private float m_Value;
 
         public float minValue
@@ -207,23 +200,16 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value); }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value); }
-        }
-
         public float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value); }
         }
 
-        // As Unity: clamped to [minValue, maxValue], rounded for whole numbers, an event on a change.
+        // As Unity: clamped to [minValue, maxValue], an event on a change.
         private void Set(float input)
         {
             float v = input < m_MinValue ? m_MinValue : input > m_MaxValue ? m_MaxValue : input;
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);

@@ -9,8 +9,6 @@ namespace ZallaVexFramework.Base
             GameObject go = Object.Instantiate(prefab);
             go.name = prefab.name;
             go.transform.SetParent(parent.transform);
-            go.transform.localPosition = Vector3.zero;
-            go.transform.localScale = Vector3.one;
             return go;
         }
     }

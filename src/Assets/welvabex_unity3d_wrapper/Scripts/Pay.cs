@@ -3,9 +3,6 @@ namespace welvabex
 	public enum PayOperator
 	{
 		None = 0,
-		ChinaMobile = 1,
-		ChinaUnicom = 2,
-		ChinaTelecom = 3,
 	}
 
 	public enum PayResult

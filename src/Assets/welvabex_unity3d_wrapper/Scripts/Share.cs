@@ -11,10 +11,6 @@ namespace welvabex
 	public enum SharePlatform
 	{
 		WeChat = 1,
-		WeChatMoments = 2,
-		QQ = 3,
-		QZone = 4,
-		Weibo = 5,
 	}
 
 	public struct ShareResponse

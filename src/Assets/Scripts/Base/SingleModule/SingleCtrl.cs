@@ -80,10 +80,6 @@ namespace BlackHole.Single
             if (m_IsGaming)
             {
                 UpdateEatShare();
-                if (m_EatShare >= 1)
-                {
-                    GameOver();
-                }
             }
         }
 
