@@ -4,12 +4,10 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
-using BlackHole.Battle;
 using BlackHole.Managers;
 using BlackHole.Player;
 using BlackHole.SceneObject;
 using UnityEngine;
-using UnityEngine.UI;
 using ZallaVexFramework.Base;
 using Xunit;
 
@@ -76,10 +74,14 @@ public class BattleTests
             dead.UnionWith(holes.Where(h => !h.Value.Alive).Select(h => h.Key));
             // A swallowed prop leaves the list (people walk, cars drive); it is listed on its point again once back.
             var props = Regex.Matches(screens[i], @"prop: (?!Car|People)(\S+ at \(.*?\))").Select(m => m.Groups[1].Value).ToHashSet();
-            foreach (string p in props.Count > 0 ? standing ??= props : props)
+            if (props.Count > 0)
             {
-                if (!props.Contains(p)) gone.TryAdd(p, i);
-                else if (gone.Remove(p, out int g)) back.Add((i - g) * 4 * Tick);
+                standing ??= props;
+                foreach (string p in standing)
+                {
+                    if (!props.Contains(p)) gone.TryAdd(p, i);
+                    else if (gone.Remove(p, out int g)) back.Add((i - g) * 4 * Tick);
+                }
             }
             int k = Number(screens[i], "吞噬(\\d+)个对手"), l = Number(screens[i], "剩余(\\d+)个黑洞");
             if (l < 0) continue;

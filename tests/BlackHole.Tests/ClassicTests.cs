@@ -9,7 +9,6 @@ using BlackHole.Classic;
 using BlackHole.Managers;
 using BlackHole.Player;
 using UnityEngine;
-using UnityEngine.UI;
 using ZallaVexFramework.Base;
 using Xunit;
 

@@ -12,7 +12,8 @@ public class SingleTests
 {
     const string Start = "click CoverNewView/GameLayout/oneself_Button\n";
     // Eats the row of props east of the start: people, benches, trees, kiosk (score 30 of 124, level 3).
-    const string EatRow = Start + "wait 4.4\nmove 1 0\nwait 2.8\nmove 0 0\n";
+    const string Row = "move 1 0\nwait 2.8\nmove 0 0\n";
+    const string EatRow = Start + "wait 4.4\n" + Row;
 
     static string After(string text, string mark)
     {
@@ -102,7 +103,7 @@ public class SingleTests
     public void TheRoundEndsWithShareAndPointsRankAndASkinThenPlaysAgainFromZeroOrGoesBack()
     {
         var run = HostRunner.Run(EatRow + "wait 178\nshow\nclick ShowNewComment/No\nclick PersonalNewView/allcontinue_Button\nwait 5\nshow\n"
-            + "move 1 0\nwait 2.8\nmove 0 0\nwait 178\nshow\nclick PersonalNewView/return_Button\nwait 0.1\n"
+            + Row + "wait 178\nshow\nclick PersonalNewView/return_Button\nwait 0.1\n"
             + "click CoverNewView/ButtonLayout/Rank_Button\nshow\nclick ListNewView/allclose_Button\n"
             + Start + "wait 190\nclick PersonalNewView/closeBtn\nwait 0.1\nshow\n", 14);
         Clean(run);
