@@ -121,7 +121,7 @@ public class LyParam
 			num = paramStr.IndexOf(str, num);
 			if (num != -1)
 			{
-				if (num == 0 || num == 1)
+				if (num == 0)
 				{
 					return num;
 				}
@@ -370,7 +370,10 @@ public class LyParam
 						text += ',';
 					}
 				}
-				text = text.Remove(text.Length - 1, 1);
+				if (text.Length > 1)
+				{
+					text = text.Remove(text.Length - 1, 1);
+				}
 			}
 			text += ']';
 			setString(key, text);

@@ -198,6 +198,7 @@ namespace BlackHole.Managers
 
             source.clip = audioDict[clipName][index];
             source.pitch = 1.0f;
+            source.loop = false;
             source.Play();
         }
 
@@ -214,6 +215,7 @@ namespace BlackHole.Managers
 
             source.clip = audioDict[clipName][index];
             source.pitch = pitch;
+            source.loop = false;
             source.Play();
         }
 

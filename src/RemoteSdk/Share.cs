@@ -36,9 +36,9 @@ namespace welvabex
 						shareResponse.reason = reason;
 						shareResponseCallback(shareResponse);
                     }));
-					s_cShareResponseCallbacks.Remove(cShareResponseCallback);
+					lock (s_cShareResponseCallbacks) s_cShareResponseCallbacks.Remove(cShareResponseCallback);
 				});
-				s_cShareResponseCallbacks.Add(cShareResponseCallback);
+				lock (s_cShareResponseCallbacks) s_cShareResponseCallbacks.Add(cShareResponseCallback);
 			}
 			LyShare_native.Welvabex_Share_quickShare(cShareResponseCallback);
 		}

@@ -74,10 +74,11 @@ public class LyThread
         {
             if (dispatchActions != null && dispatchActions.Count > 0) {
                 lock (dispatchActions) {
-                    foreach (System.Action theAction in dispatchActions) {
+                    for (int count = dispatchActions.Count; count > 0; count--) {
+                        System.Action theAction = dispatchActions[0];
+                        dispatchActions.RemoveAt(0);
                         theAction();
                     }
-                    dispatchActions.Clear();
                     System.Threading.Monitor.PulseAll(dispatchActions);
                 }
             }

@@ -4,17 +4,21 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         public WWW(string url)
         {
             string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
             bool remote = url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase);
-            if (!remote && File.Exists(path)) { bytes = File.ReadAllBytes(path); }
+            if (remote) { error = "no network here: " + url; }
+            else if (File.Exists(path)) { bytes = File.ReadAllBytes(path); }
+            else { error = "file not found: " + path; }
             isDone = true;
         }
         public bool isDone { get; }
-        public byte[] bytes { get; } = new byte[0];
+        // Null when the file was read, else why not.
+        public string error { get; }
+        public byte[] bytes { get; private set; } = new byte[0];
         public Texture2D texture
         {
             get
@@ -25,5 +29,7 @@ namespace UnityEngine
             }
         }
         public override bool keepWaiting => !isDone;
+        // Lets go of the downloaded bytes.
+        public void Dispose() { bytes = new byte[0]; }
     }
 }

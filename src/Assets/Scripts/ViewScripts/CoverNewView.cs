@@ -113,11 +113,16 @@ public class CoverNewView : UIWindowBase
 
     private IEnumerator CheckSDKButtonCoroutine(Button button, string url)
     {
-        WWW targetFile = new WWW(url);
+        using WWW targetFile = new WWW(url);
         yield return new WaitUntil(() => { return targetFile.isDone; });
+        if (!string.IsNullOrEmpty(targetFile.error))
+        {
+            button.gameObject.SetActive(false);
+            yield break;
+        }
         
         Texture2D iconTexture = targetFile.texture;
-        Sprite iconSprite = Sprite.Create(targetFile.texture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
+        Sprite iconSprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
         Image iconImage = button.GetComponent<Image>();
         iconImage.sprite = iconSprite;
         iconImage.SetNativeSize();

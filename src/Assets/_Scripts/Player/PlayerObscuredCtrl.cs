@@ -46,6 +46,14 @@ namespace BlackHole.Player
                             currentObscureObjs.Add(ob);
                     }
                 }
+                for (int n = currentObscureObjs.Count - 1; n >= 0; n--)
+                {
+                    if (!System.Array.Exists(hitArray, hit => hit.transform.GetComponent<ObjBase>() == currentObscureObjs[n]))
+                    {
+                        currentObscureObjs[n].SetTransparent(false);
+                        currentObscureObjs.RemoveAt(n);
+                    }
+                }
             }
             else
             {

@@ -128,7 +128,10 @@ namespace BlackHole.Loader
                     Scene_Single temp_sceneData_Single = JsonTools.LoadJsonData<Scene_Single>(temp_pointName);
 
                     if (temp_sceneData_Single.Prefabs.Length <= 0)
+                    {
+                        LoadSceneOBj(++loadedChildCount);
                         return;
+                    }
 
                     m_prefabNames = temp_sceneData_Single.Prefabs;
                     break;
@@ -136,7 +139,10 @@ namespace BlackHole.Loader
                     Scene_Classical temp_sceneData_Classic = JsonTools.LoadJsonData<Scene_Classical>(temp_pointName);
 
                     if (temp_sceneData_Classic.Prefabs.Length <= 0)
+                    {
+                        LoadSceneOBj(++loadedChildCount);
                         return;
+                    }
 
                     m_prefabNames = temp_sceneData_Classic.Prefabs;
                     break;
@@ -144,7 +150,10 @@ namespace BlackHole.Loader
                     Scene_Survival temp_sceneData_Battle = JsonTools.LoadJsonData<Scene_Survival>(temp_pointName);
 
                     if (temp_sceneData_Battle.Prefabs.Length <= 0)
+                    {
+                        LoadSceneOBj(++loadedChildCount);
                         return;
+                    }
 
                     m_prefabNames = temp_sceneData_Battle.Prefabs;
                     break;

@@ -126,9 +126,9 @@ namespace welvabex
 					LyThread.runOnAppMainThread(()=>{
 						openResultCallback(isSuccess);
 					});
-					s_openAdResultCallbacks.Remove(_openResultCallback);
+					lock (s_openAdResultCallbacks) s_openAdResultCallbacks.Remove(_openResultCallback);
 				};
-				s_openAdResultCallbacks.Add(_openResultCallback);
+				lock (s_openAdResultCallbacks) s_openAdResultCallbacks.Add(_openResultCallback);
 			}
 			
 			OnAdRewardCallback _onAdRewardCallback = null;
@@ -139,9 +139,9 @@ namespace welvabex
 					LyThread.runOnAppMainThread(()=>{
 						onAdRewardCallback();
 					});
-					s_onAdRewardCallbacks.Remove(_onAdRewardCallback);
+					lock (s_onAdRewardCallbacks) s_onAdRewardCallbacks.Remove(_onAdRewardCallback);
 				};
-				s_onAdRewardCallbacks.Add(_onAdRewardCallback);
+				lock (s_onAdRewardCallbacks) s_onAdRewardCallbacks.Add(_onAdRewardCallback);
 			}
 
 			OnAdCloseCallback _onAdCloseCallback = null;
@@ -151,9 +151,9 @@ namespace welvabex
 					LyThread.runOnAppMainThread(()=>{
 						onAdCloseCallback();
 					});
-					s_onAdCloseCallbacks.Remove(_onAdCloseCallback);
+					lock (s_onAdCloseCallbacks) s_onAdCloseCallbacks.Remove(_onAdCloseCallback);
 				};
-				s_onAdCloseCallbacks.Add(_onAdCloseCallback);
+				lock (s_onAdCloseCallbacks) s_onAdCloseCallbacks.Add(_onAdCloseCallback);
 			}
 			LyAds_native.Welvabex_Ads_openAd3(adPositionName, _openResultCallback, _onAdRewardCallback, _onAdCloseCallback);
 		}

@@ -75,6 +75,7 @@ namespace BlackHole.Classic
         private void StartGame()
         {
             CloseGamePage();
+            endCount = 180;
             MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
             StartCoroutine(CountDownGaming());
         }

@@ -19,7 +19,7 @@ namespace BlackHole.Classic
         {
             if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Start || Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing)
             {
-                if (dataList == null)
+                if (playerList == null || playerList == ClassicRankData.SingleRoundPlayers)
                 {
                     playerList = new List<BlackHoleCtrl>();
                 }

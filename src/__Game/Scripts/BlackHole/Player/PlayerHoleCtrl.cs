@@ -107,7 +107,8 @@ namespace BlackHole.Player
             UnRegisterHoleReviveCtrl();
             UnRegisterHoleDeathCtrl();
             UnRegisterHoleMoveCtrl();
-            PoolManager.Pools["BlackHoles"].Despawn(m_PlayerCamera, PoolManager.Pools["BlackHoles"].transform);
+            if (m_PlayerCamera.parent == transform)
+                PoolManager.Pools["BlackHoles"].Despawn(m_PlayerCamera, PoolManager.Pools["BlackHoles"].transform);
         }
 
         public override void AddKillCount(int killCount)

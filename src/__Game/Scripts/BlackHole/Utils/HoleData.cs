@@ -215,7 +215,7 @@ namespace BlackHole.Player
             add
             {
                 m_levelUpEvent += value;
-                m_levelUpEvent(CurrentHoleData, NextHoleLevelData);
+                value(CurrentHoleData, NextHoleLevelData);
             }
             remove
             {

@@ -320,7 +320,7 @@ namespace BlackHole.Managers
             {
                 if (skins[keys[i]].IsUnlocked == 0)
                 {
-                    for (int j = 0; j < skins[keys[i]].UnlockConds1.Length; j++)
+                    for (int j = 0; j < skins[keys[i]].UnlockConds1.Length && skins[keys[i]].IsUnlocked == 0; j++)
                     {
                         switch (skins[keys[i]].UnlockConds1[j])
                         {

@@ -54,11 +54,6 @@ public class ShowText : UIWindowBase
     public override void OnInit()
     {
         m_ShowTextMediator = new ShowTextMediator(nameof(ShowTextMediator), this);
-        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWHOLELEVELTITLE, () => { return new ShowHoleLevelTitleCommand(); });
-        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWADDSCORE, () => { return new ShowAddScoreCommand(); });
-        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWKILLRECORD, () => { return new ShowKillRecordCommand(); });
-        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWKILLSTREAKTITLE, () => { return new ShowKillStreakTitleCommand(); });
-        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWSKINUNLOCK, () => { return new ShowSkinUnLockCommand(); });
 
     }
 
@@ -139,6 +134,11 @@ public class ShowText : UIWindowBase
     public override void OnOpen()
     {
         GarvedexGameKernel.Get<AppFacade>().RegisterMediator(m_ShowTextMediator);
+        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWHOLELEVELTITLE, () => { return new ShowHoleLevelTitleCommand(); });
+        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWADDSCORE, () => { return new ShowAddScoreCommand(); });
+        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWKILLRECORD, () => { return new ShowKillRecordCommand(); });
+        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWKILLSTREAKTITLE, () => { return new ShowKillStreakTitleCommand(); });
+        GarvedexGameKernel.Get<AppFacade>().RegisterCommand(SHOWSKINUNLOCK, () => { return new ShowSkinUnLockCommand(); });
     }
 
 

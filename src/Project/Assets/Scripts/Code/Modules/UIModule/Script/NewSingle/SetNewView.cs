@@ -45,13 +45,13 @@ public class SetNewView : UIWindowBase
         {
             man.SetActive(true);
             woman.SetActive(false);
-            mansexcase_Toggle.Select();
+            mansexcase_Toggle.isOn = true;
         }
         else
         {
             man.SetActive(false);
             woman.SetActive(true);
-            womansexcase_Toggle.Select();
+            womansexcase_Toggle.isOn = true;
         }
         Music_Slider.value = m_SetNewViewMediator.m_LocalDataMgr.GlobalMusicVolume;
         Audio_Slider.value = m_SetNewViewMediator.m_LocalDataMgr.GlobalSfxVolume;
