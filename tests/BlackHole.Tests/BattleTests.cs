@@ -141,6 +141,20 @@ public class BattleTests
         Assert.Contains("mine-case/cord: \"" + total + "\"", screens.Last());
     }
 
+    [Fact]
+    public void OfTwoBuildingsHidingTheHoleTheOneLeftBehindComesBackFirst()
+    {
+        // Seed 4 starts at (4, -22): west onto the buildings' column at x = -6, then north past both.
+        var run = HostRunner.Run(Survive + "wait 8\nmove -1 0\nwait 1.2\nmove 0 1\nwait 2\nprops\nwait 1.2\nprops\n", 4);
+        // Each props listing, from the first building of the column on.
+        string[] props = run.Out.Split("prop: Building_200601 at (-6.0, -54.0)").Skip(1).ToArray();
+        Assert.Equal(2, props.Length);
+        Assert.Contains("(-6.0, -22.0) transparent", props[0]);
+        Assert.Contains("(-6.0, -6.0) transparent", props[0]);
+        Assert.Contains("(-6.0, -22.0)\n", props[1]);
+        Assert.Contains("(-6.0, -6.0) transparent", props[1]);
+    }
+
     // The rules, in process.
     [Collection("Engine")]
     public class Rules

@@ -45,6 +45,7 @@ public class MenuTests
             + "click SetNewView/sure_Button\n", 2, data);
         Assert.Contains("name/name_Input: input \"Hole\"", second.Out);
         Assert.Contains("photo-size/man: image", second.Out);
+        Assert.Contains("sex/mansexcase_Toggle: toggle on", second.Out);
         Assert.DoesNotContain("photo-size/woman: image", second.Out);
         Assert.Contains("Music_Slider: slider 0.3", second.Out);
         Assert.Contains("Audio_Slider: slider 0.6", second.Out);

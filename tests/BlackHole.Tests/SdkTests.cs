@@ -216,6 +216,12 @@ public class SdkTests : IDisposable
         Assert.Equal(0, ranOn);
         Frame();
         Assert.Equal(mainThread, ranOn);
+        // Each action runs once: one that queues another, one that throws; the queued one at the next frame.
+        int runs = 0;
+        LyThread.runOnAppMainThread(() => { runs++; LyThread.runOnAppMainThread(() => runs += 10); });
+        LyThread.runOnAppMainThread(() => { runs += 100; throw new InvalidOperationException("callback failed"); });
+        CaptureStderr(() => { Frame(); Frame(); Frame(); });
+        Assert.Equal(111, runs);
 
         string log = CaptureStderr(() => Debug.LogException(new InvalidOperationException("hole lost")));
         Assert.Contains(log.Split('\n'), l => l.StartsWith("crash: [4] ") && l.Contains("InvalidOperationException: hole lost"));
