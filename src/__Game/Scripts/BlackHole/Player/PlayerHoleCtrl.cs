@@ -108,7 +108,9 @@ namespace BlackHole.Player
             UnRegisterHoleDeathCtrl();
             UnRegisterHoleMoveCtrl();
             if (m_PlayerCamera.parent == transform)
+            {
                 PoolManager.Pools["BlackHoles"].Despawn(m_PlayerCamera, PoolManager.Pools["BlackHoles"].transform);
+            }
         }
 
         public override void AddKillCount(int killCount)
