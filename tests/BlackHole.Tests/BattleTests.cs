@@ -11,7 +11,7 @@ using UnityEngine;
 using ZallaVexFramework.Base;
 using Xunit;
 
-// Issue 7: a Battle ("survive") round played through the host, then the rules it rests on.
+// A Battle ("survive") round played through the host, then the rules it rests on.
 public class BattleTests
 {
     const string Survive = "click CoverNewView/GameLayout/survive_Button\n";

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using behaviac;
 using Xunit;
 
-// Issue 4: the generated behaviac loader fills the agent registry, and its methods run on agents.
+// The generated behaviac loader fills the agent registry, and its methods run on agents.
 public class BehaviacTests
 {
     public class ListAgent : BlackHoleAgent

@@ -12,7 +12,7 @@ using UnityEngine;
 using ZallaVexFramework.Base;
 using Xunit;
 
-// Issue 6: a Classic round against five AI holes, played through the host.
+// A Classic round against five AI holes, played through the host.
 [Collection("Engine")]
 public class ClassicTests
 {

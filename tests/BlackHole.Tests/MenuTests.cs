@@ -3,7 +3,7 @@ using BlackHole.Global;
 using welvabex;
 using Xunit;
 
-// Issue 3: the game starts and the main menu's jobs, played through the host.
+// The game starts and the main menu's jobs, played through the host.
 [Collection("Engine")]
 public class MenuTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using ZallaVexFramework.Base;
 using Xunit;
 
-// Issue 5: a Single ("oneself") round played through the host.
+// A Single ("oneself") round played through the host.
 public class SingleTests
 {
     const string Start = "click CoverNewView/GameLayout/oneself_Button\n";
