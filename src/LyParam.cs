@@ -32,76 +32,74 @@ public class LyParam
 			{
 				return;
 			}
-			int num = paramStr.Length;
-
 			for (int i = 0; i < paramStr.Length; i++)
 			{
-				int num2 = paramStrFindIdentifier(paramStr, "&", i);
-				int num3 = paramStrFindIdentifier(paramStr, "[", i);
-				if ((num3 < num2 && num3 > 0) || (num2 == -1 && num3 > 0))
+				int ampPos = paramStrFindIdentifier(paramStr, "&", i);
+				int bracketPos = paramStrFindIdentifier(paramStr, "[", i);
+				if ((bracketPos < ampPos && bracketPos > 0) || (ampPos == -1 && bracketPos > 0))
 				{
 					//array
-					int num4 = paramStrFindIdentifier(paramStr, "]", num3);
-					int num5 = paramStrFindIdentifier(paramStr, "=", i);
-					string text = string.Empty;
-					string text2 = string.Empty;
-					if (num5 < num3)
+					int closePos = paramStrFindIdentifier(paramStr, "]", bracketPos);
+					int equalPos = paramStrFindIdentifier(paramStr, "=", i);
+					string key = string.Empty;
+					string value = string.Empty;
+					if (equalPos < bracketPos)
 					{
-						text = paramStr.Substring(i, num5 - i);
-						text2 = paramStr.Substring(num5 + 1, num4 - num5);
-						if (text.Length > 0)
+						key = paramStr.Substring(i, equalPos - i);
+						value = paramStr.Substring(equalPos + 1, closePos - equalPos);
+						if (key.Length > 0)
 						{
-							toRealStr(ref text);
-							toRealStr(ref text2);
-							param.Add(text, text2);
+							toRealStr(ref key);
+							toRealStr(ref value);
+							param.Add(key, value);
 						}
-						i = num4 + 1;
+						i = closePos + 1;
 					}
 					else
 					{
-						i = num4 + 1;
+						i = closePos + 1;
 					}
 				}
-				else if ((num2 < num3 && num2 > 0) || (num3 == -1 && num2 > 0))
+				else if ((ampPos < bracketPos && ampPos > 0) || (bracketPos == -1 && ampPos > 0))
 				{
 					//not array
-					int num4 = paramStrFindIdentifier(paramStr, "=", i);
-					string text = string.Empty;
-					string text2 = string.Empty;
-					if (num4 < num2)
+					int equalPos = paramStrFindIdentifier(paramStr, "=", i);
+					string key = string.Empty;
+					string value = string.Empty;
+					if (equalPos < ampPos)
 					{
-						text = paramStr.Substring(i, num4 - i);
-						text2 = paramStr.Substring(num4 + 1, num2 - num4 - 1);
-						if (text.Length > 0)
+						key = paramStr.Substring(i, equalPos - i);
+						value = paramStr.Substring(equalPos + 1, ampPos - equalPos - 1);
+						if (key.Length > 0)
 						{
-							toRealStr(ref text);
-							toRealStr(ref text2);
-							param.Add(text, text2);
+							toRealStr(ref key);
+							toRealStr(ref value);
+							param.Add(key, value);
 						}
-						i = num2;
+						i = ampPos;
 					}
 					else
 					{
-						i = num2;
+						i = ampPos;
 					}
 				}
 				else
 				{
 					//no [ and &
-					int num4 = paramStrFindIdentifier(paramStr, "=", i);
-					string text = string.Empty;
-					string text2 = string.Empty;
-					if (num4 > 0 && num2 == -1 && num - num4 - 1 > 0)
+					int equalPos = paramStrFindIdentifier(paramStr, "=", i);
+					string key = string.Empty;
+					string value = string.Empty;
+					if (equalPos > 0 && ampPos == -1 && paramStr.Length - equalPos - 1 > 0)
 					{
-						text = paramStr.Substring(i, num4 - i);
-						text2 = paramStr.Substring(num4 + 1, num - num4 - 1);
-						if (text.Length > 0)
+						key = paramStr.Substring(i, equalPos - i);
+						value = paramStr.Substring(equalPos + 1, paramStr.Length - equalPos - 1);
+						if (key.Length > 0)
 						{
-							toRealStr(ref text);
-							toRealStr(ref text2);
-							param.Add(text, text2);
+							toRealStr(ref key);
+							toRealStr(ref value);
+							param.Add(key, value);
 						}
-						i = num2;
+						i = ampPos;
 					}
 					break;
 				}
@@ -115,22 +113,22 @@ public class LyParam
 
 	private int paramStrFindIdentifier(string paramStr, string str, int startPos)
 	{
-		int num = startPos;
+		int pos = startPos;
 		while (true)
 		{
-			num = paramStr.IndexOf(str, num);
-			if (num != -1)
+			pos = paramStr.IndexOf(str, pos);
+			if (pos != -1)
 			{
-				if (num == 0)
+				if (pos == 0)
 				{
-					return num;
+					return pos;
 				}
-				int num2 = 0;
-				for (int num3 = num - 1; num3 >= startPos; num3--)
+				int backslashCount = 0;
+				for (int j = pos - 1; j >= startPos; j--)
 				{
-					if (paramStr[num3] == '\\')
+					if (paramStr[j] == '\\')
 					{
-						num2++;
+						backslashCount++;
 					}
 					else
 					{
@@ -138,18 +136,18 @@ public class LyParam
 					}
 				}
 				//str前有奇数个\
-				if (num2 % 2 == 1)
+				if (backslashCount % 2 == 1)
 				{
-					num++;
+					pos++;
 				}
 				else
 				{
-					return num;
+					return pos;
 				}
 			}
 			else
 			{
-				return num;
+				return pos;
 			}
 		}
 	}
@@ -160,16 +158,16 @@ public class LyParam
 		{
 			return;
 		}
-		int num = 0;
+		int pos = 0;
 		while (true)
 		{
-			num = str.IndexOf('\\', num);
-			if (num < str.Length - 1 && num >= 0)
+			pos = str.IndexOf('\\', pos);
+			if (pos < str.Length - 1 && pos >= 0)
 			{
-				str = str.Remove(num, 1);
-				if (str[num] == '\\')
+				str = str.Remove(pos, 1);
+				if (str[pos] == '\\')
 				{
-					num++;
+					pos++;
 				}
 			}
 			else
@@ -204,17 +202,17 @@ public class LyParam
 		StringBuilder stringBuilder = new StringBuilder();
 		foreach (KeyValuePair<string, string> item in param)
 		{
-			string text = item.Key;
-			string text2 = item.Value;
-			toStringCheck(ref text);
-			toStringCheck(ref text2);
+			string key = item.Key;
+			string value = item.Value;
+			toStringCheck(ref key);
+			toStringCheck(ref value);
 			if (stringBuilder.Length == 0)
 			{
-				stringBuilder.AppendFormat("{0}={1}", text, text2);
+				stringBuilder.AppendFormat("{0}={1}", key, value);
 			}
 			else
 			{
-				stringBuilder.AppendFormat("&{0}={1}", text, text2);
+				stringBuilder.AppendFormat("&{0}={1}", key, value);
 			}
 		}
 		return stringBuilder.ToString();
@@ -269,24 +267,24 @@ public class LyParam
 
 	public List<string> getArray(string key)
 	{
-		string text = getString(key);
+		string arrayStr = getString(key);
 		List<string> list = new List<string>();
-		if (text.Length > 2 && text[0] == '[' && text[text.Length - 1] == ']')
+		if (arrayStr.Length > 2 && arrayStr[0] == '[' && arrayStr[arrayStr.Length - 1] == ']')
 		{
-			int num;
-			for (int i = 1; i < text.Length; i = num + 1)
+			int commaPos;
+			for (int i = 1; i < arrayStr.Length; i = commaPos + 1)
 			{
-				num = paramStrFindIdentifier(text, ",", i);
-				if (num == -1)
+				commaPos = paramStrFindIdentifier(arrayStr, ",", i);
+				if (commaPos == -1)
 				{
-					string text2 = text.Substring(i, text.Length - 1 - i);
-					toRealStr(ref text2);
-					list.Add(text2);
+					string lastItem = arrayStr.Substring(i, arrayStr.Length - 1 - i);
+					toRealStr(ref lastItem);
+					list.Add(lastItem);
 					break;
 				}
-				string text3 = text.Substring(i, num - i);
-				toRealStr(ref text3);
-				list.Add(text3);
+				string item = arrayStr.Substring(i, commaPos - i);
+				toRealStr(ref item);
+				list.Add(item);
 			}
 		}
 		return list;
@@ -294,22 +292,22 @@ public class LyParam
 
 	public List<string> getArrayOriginal(string key)
 	{
-		string text = getString(key);
+		string arrayStr = getString(key);
 		List<string> list = new List<string>();
-		if (text.Length > 2 && text[0] == '[' && text[text.Length - 1] == ']')
+		if (arrayStr.Length > 2 && arrayStr[0] == '[' && arrayStr[arrayStr.Length - 1] == ']')
 		{
-			int num;
-			for (int i = 1; i < text.Length; i = num + 1)
+			int commaPos;
+			for (int i = 1; i < arrayStr.Length; i = commaPos + 1)
 			{
-				num = paramStrFindIdentifier(text, ",", i);
-				if (num == -1)
+				commaPos = paramStrFindIdentifier(arrayStr, ",", i);
+				if (commaPos == -1)
 				{
-					string item = text.Substring(i, text.Length - 1 - i);
-					list.Add(item);
+					string lastItem = arrayStr.Substring(i, arrayStr.Length - 1 - i);
+					list.Add(lastItem);
 					break;
 				}
-				string item2 = text.Substring(i, num - i);
-				list.Add(item2);
+				string item = arrayStr.Substring(i, commaPos - i);
+				list.Add(item);
 			}
 		}
 		return list;
@@ -319,20 +317,20 @@ public class LyParam
 	{
 		if (key != null && key.Length != 0)
 		{
-			string text = "[";
+			string arrayStr = "[";
 			if (value != null && value.Count > 0)
 			{
 				for (int i = 0; i < value.Count; i++)
 				{
-					string text2 = value[i];
-					toStringCheck(ref text2);
-					text += text2;
-					text += ',';
+					string item = value[i];
+					toStringCheck(ref item);
+					arrayStr += item;
+					arrayStr += ',';
 				}
-				text = text.Remove(text.Length - 1, 1);
+				arrayStr = arrayStr.Remove(arrayStr.Length - 1, 1);
 			}
-			text += ']';
-			setString(key, text);
+			arrayStr += ']';
+			setString(key, arrayStr);
 		}
 	}
 
@@ -358,25 +356,25 @@ public class LyParam
 	{
 		if (key != null && key.Length != 0)
 		{
-			string text = "[";
+			string arrayStr = "[";
 			if (value != null && value.Count > 0)
 			{
 				foreach (LyParam item in value)
 				{
-					string text2 = item.toString();
-					if (text2.Length > 0)
+					string itemStr = item.toString();
+					if (itemStr.Length > 0)
 					{
-						text += text2;
-						text += ',';
+						arrayStr += itemStr;
+						arrayStr += ',';
 					}
 				}
-				if (text.Length > 1)
+				if (arrayStr.Length > 1)
 				{
-					text = text.Remove(text.Length - 1, 1);
+					arrayStr = arrayStr.Remove(arrayStr.Length - 1, 1);
 				}
 			}
-			text += ']';
-			setString(key, text);
+			arrayStr += ']';
+			setString(key, arrayStr);
 		}
 	}
 }
