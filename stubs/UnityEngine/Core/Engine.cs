@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (not Unity's code): the host API (Init, Step, PressKey, RootObjects), lifecycle,
-// coroutines, Invoke, deferred Destroy and scene loads, in the frame order of DESIGN.md.
+// coroutines, Invoke, deferred Destroy and scene loads, in Unity's frame order.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Resources, TextAsset and ScriptableObject (not Unity's code): files under
-// Engine.ResourcesPath; prefabs and scenes are JSON (DESIGN.md "Prefab and scene files").
+// Engine.ResourcesPath; prefabs and scenes are JSON objects with their components and children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
