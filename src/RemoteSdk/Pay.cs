@@ -1,5 +1,3 @@
-using System;
-
 namespace welvabex
 {
 	public struct PayResponse
@@ -50,11 +48,11 @@ namespace welvabex
         public static void orderPay(int payId, string userdata, OnPayFinishCallback onPayFinishCallback)
 		{
 			LyPay_Native.Welvabex_Pay_orderPay2(payId, userdata, new LyPay_Native.COnPayFinishCallback((string payResponseStr) => {
-				PayResponse sharePayResponse = new PayResponse(payResponseStr);
-				LyThread.runOnAppMainThread((Action)(() =>
+				PayResponse payResponse = new PayResponse(payResponseStr);
+				LyThread.runOnAppMainThread(() =>
 				{
-					onPayFinishCallback(sharePayResponse);
-				}));
+					onPayFinishCallback(payResponse);
+				});
 			}));
 		}
 	}

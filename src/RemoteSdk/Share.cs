@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace welvabex
@@ -28,14 +27,13 @@ namespace welvabex
 			if (shareResponseCallback != null)
 			{
 				cShareResponseCallback = new CShareResponseCallback((int result, string reason) => {
-					LyThread.runOnAppMainThread((Action)(() =>
+					LyThread.runOnAppMainThread(() =>
 					{
-						ShareResponse shareResponse;
-						shareResponse = new ShareResponse();
+						ShareResponse shareResponse = new ShareResponse();
 						shareResponse.shareResult = (ShareResult)result;
 						shareResponse.reason = reason;
 						shareResponseCallback(shareResponse);
-                    }));
+                    });
 					lock (s_cShareResponseCallbacks) s_cShareResponseCallbacks.Remove(cShareResponseCallback);
 				});
 				lock (s_cShareResponseCallbacks) s_cShareResponseCallbacks.Add(cShareResponseCallback);

@@ -78,9 +78,7 @@ namespace BlackHole.Battle {
 
         public static int GetPlayerExp(int rankId) {
             GameSettlement_Survival gss = Tools.JsonTools.LoadJsonData<GameSettlement_Survival>(rankId.ToString());
-            int killScore = gss.Integral;
-
-            return killScore;
+            return gss.Integral;
         }
     }
 }
