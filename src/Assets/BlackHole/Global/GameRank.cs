@@ -9,7 +9,7 @@ namespace BlackHole.Global
     {
         public static void UpdateRankInfo(WelvaBexRank.UpdateRankInfoCallback callback)
         {
-            WelvaBexRank.updateRankInfo(AppConst.mode_id, "all", callback);
+            WelvaBexRank.updateRankInfo(AppConst.mode_id, AppConst.rank_mode, callback);
         }
 
         public static void SubmitRankScore(string score, WelvaBexRank.SubmitRankScoreCallback callback)
@@ -19,7 +19,7 @@ namespace BlackHole.Global
 
         public static List<GameRankUserInfo> GetRankInfo()
         {
-            return WelvaBexRank.getRankInfo(AppConst.mode_id, "all");
+            return WelvaBexRank.getRankInfo(AppConst.mode_id, AppConst.rank_mode);
         }
 
         public static int GetSelfRankId()

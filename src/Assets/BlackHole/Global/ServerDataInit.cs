@@ -25,7 +25,7 @@ namespace BlackHole.Global
             //解锁区域设置默认值
             foreach (var recordValue in ZallaVexFramework.Base.GarvedexGameKernel.Get<LocalDataMgr>().SkinData)
             {
-                if (recordValue.Value.ID == "2001")
+                if (recordValue.Value.ID == AppConst.defaultSkinID)
                 {
                     GameRank.SetDefaultGoodsNum(recordValue.Key.ToInt(), 1);
                 }

@@ -27,12 +27,12 @@ public class LocalDataMgr : IInitializeable
     {
         get 
         {
-            if (PlayerPrefs.HasKey("BattleTypeCount")) { return (EntryptInt)PlayerPrefs.GetInt("BattleTypeCount"); }
-            return (EntryptInt)0;
+            if (PlayerPrefs.HasKey("BattleTypeCount")) { return PlayerPrefs.GetInt("BattleTypeCount"); }
+            return 0;
         }
         set
         {
-            PlayerPrefs.SetInt("BattleTypeCount", (int)value);
+            PlayerPrefs.SetInt("BattleTypeCount", value);
         }
     }
 

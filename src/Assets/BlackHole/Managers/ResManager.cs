@@ -54,7 +54,6 @@ namespace BlackHole.Managers
 
         public static T[] LoadAllRes<T>(ResType type) where T : UnityEngine.Object
         {
-            T[] ress = null;
             string path = null;
             switch (type)
             {
@@ -82,8 +81,7 @@ namespace BlackHole.Managers
                 default:
                     break;
             }
-            ress = Resources.LoadAll<T>(path);
-            return ress;
+            return Resources.LoadAll<T>(path);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace BlackHole.Player
 
             holeCollider.radius = m_BlackHoleCtrl.HoleData.CurrentHoleData.Radius;
             spinHolder.LocalScale(holeCollider.radius / 1.5f);
-            scaleSyncHolder.LocalScale(spinHolder.transform.localScale);
+            scaleSyncHolder.LocalScale(spinHolder.localScale);
 
             baseScale = transform.localScale;
             scaleRadiusRatio = transform.localScale.x / m_BlackHoleCtrl.HoleData.CurrentHoleData.Radius;

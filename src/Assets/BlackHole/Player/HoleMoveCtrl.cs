@@ -20,12 +20,12 @@ namespace BlackHole.Player
             spinHolder = transform.Find("SizeScaler/SpinHolder");
         }
 
-        public virtual void OnHoleMove(Vector2 targetPos)
+        public virtual void OnHoleMove(Vector2 dir)
         {
             if (GameController.Instance.CurGameState == GameController.GameState.Playing)
             {
-                spinHolder.LookAt(new Vector3(spinHolder.position.x - targetPos.x, 90, spinHolder.position.z - targetPos.y));
-                transform.position += new Vector3(targetPos.x, 0, targetPos.y) * m_Speed * Time.deltaTime;
+                spinHolder.LookAt(new Vector3(spinHolder.position.x - dir.x, 90, spinHolder.position.z - dir.y));
+                transform.position += new Vector3(dir.x, 0, dir.y) * m_Speed * Time.deltaTime;
 
                 transform.position = new Vector3(Mathf.Clamp(transform.position.x, -worldBoundary.x, worldBoundary.x),
                                                 Mathf.Clamp(transform.position.y, -worldBoundary.y, worldBoundary.y),

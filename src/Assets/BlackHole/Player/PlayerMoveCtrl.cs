@@ -19,7 +19,7 @@ namespace BlackHole.Player
             playerJs.onMove.AddListener(OnPlayerMove);
         }
 
-        private void OnPlayerMove(Vector2 arg0)
+        private void OnPlayerMove(Vector2 dir)
         {
             if (m_BlackHoleCtrl == null)
             {
@@ -27,7 +27,7 @@ namespace BlackHole.Player
             }
             if (m_BlackHoleCtrl.BlackHoleState != BlackHoleState.Dead)
             {
-                holeMoveCtrl.OnHoleMove(arg0);
+                holeMoveCtrl.OnHoleMove(dir);
             }
         }
 

@@ -84,7 +84,7 @@ namespace BlackHole.SceneObject
 
         protected virtual void SubmitObjectScore()
         {
-            Singleton<DataManager>.Instance.SceneObjsScorCount += objectData.Score;
+            DataManager.Instance.SceneObjsScorCount += objectData.Score;
         }
 
         public virtual Props GetObjectData()
@@ -233,7 +233,7 @@ namespace BlackHole.SceneObject
         {
             if (m_transMat == null)
             {
-                m_transMat = MonoSingleton<SceneLoader>.Instance.GetTransMat();
+                m_transMat = SceneLoader.Instance.GetTransMat();
             }
         }
 

@@ -33,12 +33,12 @@ namespace BlackHole.Classic
 
         private void OnEnable()
         {
-            if (Singleton<GameController>.Instance.CurGameState==GameController.GameState.Start ||
-                Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing)
+            if (GameController.Instance.CurGameState==GameController.GameState.Start ||
+                GameController.Instance.CurGameState == GameController.GameState.Playing)
             {
-                Singleton<GameController>.Instance.OnPlayGame();
+                GameController.Instance.OnPlayGame();
 
-                Singleton<GameController>.Instance.SpawnPlayer(SceneType.Classic);
+                GameController.Instance.SpawnPlayer(SceneType.Classic);
 
                 if (rankDatas == null)
                 {
@@ -58,7 +58,7 @@ namespace BlackHole.Classic
         private void StartCountDown()
         {
             StartCoroutine(CountDownStart(startCount));
-            MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(),false);
+            SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(),false);
         }
 
         private IEnumerator CountDownStart(int countTime)
@@ -76,7 +76,7 @@ namespace BlackHole.Classic
         {
             CloseGamePage();
             endCount = 180;
-            MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
+            SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
             StartCoroutine(CountDownGaming());
         }
 
@@ -112,25 +112,24 @@ namespace BlackHole.Classic
         {
             StopAllCoroutines();
             LyAds.openAd("hd_finish", sAdCallbackResult);
-            Singleton<GameController>.Instance.OnGameEnd();
+            GameController.Instance.OnGameEnd();
             GarvedexGameKernel.Get<AppFacade>().SendNotification("CHANGRGAMECUTDOWN","00:00");
             CalculateRankList();
             CalculateRankData();
 
-            var score = Singleton<DataManager>.Instance.Exp_SingleRound;
+            var score = DataManager.Instance.Exp_SingleRound;
             if (!string.IsNullOrEmpty(GameRank.getSelfRankScore()))
             {
-                var tempScore = int.Parse(GameRank.getSelfRankScore());
-                score += tempScore;
+                score += int.Parse(GameRank.getSelfRankScore());
             }
             GameRank.SubmitRankScore(score + "", callbackSubmitRank);
-            LyAnalytics.eventValue("classic_game_score", new System.Collections.Generic.Dictionary<string, string> { { "score", GarvedexGameKernel.Get<LocalDataMgr>().myPlayerData.CurrentScore_Total.ToString() } },180 - endCount);
+            LyAnalytics.eventValue("classic_game_score", new Dictionary<string, string> { { "score", GarvedexGameKernel.Get<LocalDataMgr>().myPlayerData.CurrentScore_Total.ToString() } },180 - endCount);
             ShowRank();
 
             //重置GamingRankData里的SingleRoundPlayers
             ClassicRankData.ResetRankData();
             //调用解锁皮肤
-            Singleton<GameController>.Instance.CheckSkinUnlock();
+            GameController.Instance.CheckSkinUnlock();
 
             GameRank.SetSelfGoods((int)Var.ItemTypeId.Gold, 1);
         }
@@ -145,10 +144,10 @@ namespace BlackHole.Classic
                 tempData.levelScore = "成绩" + holeDatas[i].CurrentScore_Total;
                 tempData.levelAdd = "积分 +" + JsonTools.LoadJsonData<GameSettlement_Classical>((i + 1).ToString()).Integral;
                 tempData.playerName = holeDatas[i].PlayerName;
-                if (tempData.playerName.Equals(GameRank.GetSelfInfo().user_name)==true)
+                if (tempData.playerName.Equals(GameRank.GetSelfInfo().user_name))
                 {
-                    Singleton<DataManager>.Instance.Exp_SingleRound = JsonTools.LoadJsonData<GameSettlement_Classical>((i + 1).ToString()).Integral;
-                    Singleton<DataManager>.Instance.HighestRank_SingleRound = i + 1;
+                    DataManager.Instance.Exp_SingleRound = JsonTools.LoadJsonData<GameSettlement_Classical>((i + 1).ToString()).Integral;
+                    DataManager.Instance.HighestRank_SingleRound = i + 1;
                 }
                 rankDatas.Add(tempData);
             }

@@ -17,7 +17,7 @@ namespace BlackHole.Classic
 
         private void OnEnable()
         {
-            if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Start || Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing)
+            if (GameController.Instance.CurGameState == GameController.GameState.Start || GameController.Instance.CurGameState == GameController.GameState.Playing)
             {
                 if (playerList == null || playerList == ClassicRankData.SingleRoundPlayers)
                 {
@@ -53,7 +53,7 @@ namespace BlackHole.Classic
 
         private void Update()
         {
-            if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing)
+            if (GameController.Instance.CurGameState == GameController.GameState.Playing)
             {
                 CalculRank();
             }

@@ -30,16 +30,16 @@ namespace BlackHole.Single
 
         private void OnEnable()
         {
-            if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Start ||
-                Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing)
+            if (GameController.Instance.CurGameState == GameController.GameState.Start ||
+                GameController.Instance.CurGameState == GameController.GameState.Playing)
             {
-                Singleton<GameController>.Instance.OnPlayGame();
-                Singleton<GameController>.Instance.SpawnPlayer(SceneType.Single);
+                GameController.Instance.OnPlayGame();
+                GameController.Instance.SpawnPlayer(SceneType.Single);
 
                 DynamicGI.UpdateEnvironment();
                 UIManager.Instance.OpenUIWindow<StartGameView>();
                 StartCoroutine(CountDownStart(startCount));
-                MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(), false);
+                SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(), false);
             }
         }
 
@@ -58,7 +58,7 @@ namespace BlackHole.Single
         {
             UIManager.Instance.CloseUIWindow<StartGameView>();
             UIManager.Instance.OpenUIWindow<OneSelfView>();
-            MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
+            SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
             m_IsGaming = true;
             UpdateEatShare();
             StartCoroutine(CountDownGaming());
@@ -88,7 +88,7 @@ namespace BlackHole.Single
         /// </summary>
         private void UpdateEatShare()
         {
-            int sceneScore = Singleton<DataManager>.Instance.SceneObjsScorCount;
+            int sceneScore = DataManager.Instance.SceneObjsScorCount;
             int playerScore = GarvedexGameKernel.Get<LocalDataMgr>().myPlayerData.CurrentScore_Total;
             m_EatShare = sceneScore > 0 ? Mathf.Clamp01((float)playerScore / sceneScore) : 0;
             if (m_EatShare != m_LastShare)
@@ -103,14 +103,14 @@ namespace BlackHole.Single
             m_IsGaming = false;
             StopAllCoroutines();
             LyAds.openAd("hd_finish", sAdCallbackResult);
-            Singleton<GameController>.Instance.OnGameEnd();
+            GameController.Instance.OnGameEnd();
             GarvedexGameKernel.Get<AppFacade>().SendNotification(OneSelfView.CHANGEGAMECUTDOWN, "00:00");
 
             GarvedexGameKernel.Get<LocalDataMgr>().RoundEatPercent = m_EatShare;
             int points = (int)(m_EatShare * 100);
-            Singleton<DataManager>.Instance.Exp_SingleRound = points;
+            DataManager.Instance.Exp_SingleRound = points;
 
-            var score = Singleton<DataManager>.Instance.Exp_SingleRound;
+            var score = DataManager.Instance.Exp_SingleRound;
             if (!string.IsNullOrEmpty(GameRank.getSelfRankScore()))
             {
                 score += int.Parse(GameRank.getSelfRankScore());
@@ -122,7 +122,7 @@ namespace BlackHole.Single
             GarvedexGameKernel.Get<AppFacade>().SendNotification(PersonalNewView.CHANGRCARD, points);
 
             //调用解锁皮肤
-            Singleton<GameController>.Instance.CheckSkinUnlock();
+            GameController.Instance.CheckSkinUnlock();
         }
     }
 }

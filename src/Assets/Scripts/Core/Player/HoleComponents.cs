@@ -9,7 +9,7 @@ namespace BlackHole.Player
 
     public interface IHoleMoveCtrl : IComponent
     {
-        void OnHoleMove(Vector2 targetPos);
+        void OnHoleMove(Vector2 dir);
     }
 
     public interface IHoleDeathCtrl : IComponent

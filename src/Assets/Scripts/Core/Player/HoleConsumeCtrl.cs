@@ -33,7 +33,7 @@ namespace BlackHole.Player
                 return;
             }
 
-            if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing && m_BlackHoleCtrl.BlackHoleState!=BlackHoleState.Dead)
+            if (GameController.Instance.CurGameState == GameController.GameState.Playing && m_BlackHoleCtrl.BlackHoleState!=BlackHoleState.Dead)
             {
                 if (other.tag == "Consumable")
                 {
@@ -112,7 +112,7 @@ namespace BlackHole.Player
 
             if (m_BlackHoleCtrl.BlackHoleType == BlackHoleType.Human)
             {
-                MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.SFX_Player, SoundManager.Clips.SfxConsume.ToString(), 0, Random.Range(0.5f, 1.5f));
+                SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.SFX_Player, SoundManager.Clips.SfxConsume.ToString(), 0, Random.Range(0.5f, 1.5f));
             }
         }
 

@@ -12,10 +12,10 @@ namespace BlackHole.Battle {
         bool isEnd = false;
 
         private void OnEnable() {
-            if (Singleton<GameController>.Instance.CurGameState == GameController.GameState.Start || Singleton<GameController>.Instance.CurGameState == GameController.GameState.Playing) {
+            if (GameController.Instance.CurGameState == GameController.GameState.Start || GameController.Instance.CurGameState == GameController.GameState.Playing) {
                 isEnd = false;
-                Singleton<GameController>.Instance.OnPlayGame();
-                Singleton<GameController>.Instance.SpawnPlayer(SceneType.Battle);
+                GameController.Instance.OnPlayGame();
+                GameController.Instance.SpawnPlayer(SceneType.Battle);
                 DynamicGI.UpdateEnvironment();
                 OpenGamePage();
                 StartCountDown();
@@ -24,7 +24,7 @@ namespace BlackHole.Battle {
 
         private void StartCountDown() {
             StartCoroutine(CountDownStart(startCount));
-            MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(), false);
+            SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.Sfx3sCountDown.ToString(), false);
         }
 
         private IEnumerator CountDownStart(int countTime) {
@@ -40,7 +40,7 @@ namespace BlackHole.Battle {
             CloseGamePage();
             //游戏开始界面消失
 
-            MonoSingleton<SoundManager>.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
+            SoundManager.Instance.PlaySfx(SoundManager.AudioSourceType.BgMusic, SoundManager.Clips.MusicSingleMode.ToString(), true);
         }
 
         private void Update() {
@@ -70,7 +70,7 @@ namespace BlackHole.Battle {
                 }
             };
             LyAds.openAd("hd_finish", adCallback);
-            Singleton<GameController>.Instance.OnGameEnd();
+            GameController.Instance.OnGameEnd();
         }
     }
 }

@@ -56,7 +56,7 @@ namespace BlackHole.Battle {
                         Global.GameRank.SubmitRankScore(score + string.Empty, delegate (int retcode) {
 
                         });
-                        Singleton<GameController>.Instance.CheckSkinUnlock();
+                        GameController.Instance.CheckSkinUnlock();
                     }
                 } else {
                     isEnd = true;
@@ -73,7 +73,7 @@ namespace BlackHole.Battle {
                     Global.GameRank.SubmitRankScore(score + string.Empty, delegate (int retcode) {
 
                     });
-                    Singleton<GameController>.Instance.CheckSkinUnlock();
+                    GameController.Instance.CheckSkinUnlock();
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace BlackHole.Car {
             agent.isStopped = true;
 
             GameObject.Destroy(agent);
-            Singleton<DataManager>.Instance.SceneObjsScorCount += objectData.Score;
+            DataManager.Instance.SceneObjsScorCount += objectData.Score;
             base.AttractByHole(holeTransform);
         }
 
