@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class ListNewView : UIWindowBase
 {
-	public GameObject Inist;
+	public GameObject RankItemTemplate;
 	public Transform Content;
 	public Button allclose_Button;
 	public GameObject MyRankInfo;
@@ -20,7 +20,7 @@ public class ListNewView : UIWindowBase
 		m_ListNewViewMediator = new ListNewViewMediator(typeof(ListNewViewMediator).Name, this);
 
 
-		Inist = transform.Find("ScrollView/Viewport/case").gameObject;
+		RankItemTemplate = transform.Find("ScrollView/Viewport/case").gameObject;
 		Content = transform.Find("ScrollView/Viewport/Content").transform;
 		allclose_Button = transform.Find("allclose_Button").GetComponent<Button>();
 		MyRankInfo = transform.Find("mine-case").gameObject;
@@ -38,7 +38,7 @@ public class ListNewView : UIWindowBase
 		GameRankUserInfo gameRankUserInfo = new GameRankUserInfo();
 		gameRankUserInfo.rank_id = BlackHole.Global.GameRank.GetSelfRankId();
 		GameUserInfo info= BlackHole.Global.GameRank.GetSelfInfo();
-		gameRankUserInfo.score = WelvaBexRank.getSelfRankScore(BlackHole.Global.AppConst.mode_id, "all");
+		gameRankUserInfo.score = WelvaBexRank.getSelfRankScore(BlackHole.Global.AppConst.mode_id, BlackHole.Global.AppConst.rank_mode);
 		gameRankUserInfo.user_name = info.user_name;
 		gameRankUserInfo.head_id = info.head_id;
 		SelfSetRankInfo.SetInfo(gameRankUserInfo);
@@ -64,7 +64,7 @@ public class ListNewView : UIWindowBase
 	public void OnValueAdd(GameRankUserInfo gameRankUserInfo)
 	{
 
-		GameObject go = Instantiate(Inist);
+		GameObject go = Instantiate(RankItemTemplate);
 		go.SetActive(true);
 		go.GetComponent<SetRankInfo>().SetInfo(gameRankUserInfo);
 		go.transform.SetParent(Content);

@@ -115,10 +115,9 @@ namespace BlackHole.Loader
             }
 
             //计算出加载进度 然后转为百分比显示在页面上
-            var proess = ((float)count) / pointCount;
-            var loadpro = (float)Math.Round(proess, 2);  
+            var progress = ((float)count) / pointCount;
 
-            SceneChangeManager.Instance.ChangeLoadProgress(loadpro);
+            SceneChangeManager.Instance.ChangeLoadProgress((float)Math.Round(progress, 2));
 
             Transform temp_pointTransform = GetPointTransform(count);
 

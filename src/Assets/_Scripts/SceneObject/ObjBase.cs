@@ -27,7 +27,6 @@ namespace BlackHole.SceneObject
         private List<Transform> m_childObjs;
         private Collider m_collider;
         private Rigidbody m_rigidbody;
-        private Material m_tempMat;
         private Material m_transMat;
         protected float respawnWaitTime = 60;
 
@@ -211,8 +210,7 @@ namespace BlackHole.SceneObject
                         continue;
                     }
 
-                    m_tempMat = render.material;
-                    m_mats.Add(m_tempMat);
+                    m_mats.Add(render.material);
                     m_matObjs.Add(transform.GetChild(i));
                 }
             }

@@ -55,10 +55,10 @@ namespace BlackHole.SceneObject
         {
             wayPoints = new List<Vector3>();
 
-            Transform wayPointts = transform.Find("WayPoints");
-            for (int i = 0; i < wayPointts.childCount; i++)
+            Transform wayPointsRoot = transform.Find("WayPoints");
+            for (int i = 0; i < wayPointsRoot.childCount; i++)
             {
-                wayPoints.Add(wayPointts.GetChild(i).position);
+                wayPoints.Add(wayPointsRoot.GetChild(i).position);
             }
         }
 

@@ -13,8 +13,8 @@ public class SetNewViewMediator : Mediator
 
     public LocalDataMgr m_LocalDataMgr;
     
-    private float Music_Slider;
-    private float Audio_Slider;
+    private float musicVolume;
+    private float sfxVolume;
     public SetNewViewMediator(string mediatorName, object viewComponent = null) : base(mediatorName, viewComponent)
     {
         gameUserInfo = BlackHole.Global.GameRank.GetSelfInfo();
@@ -30,12 +30,12 @@ public class SetNewViewMediator : Mediator
 
     public void ChangeMusicValue(float value)
     {
-        Music_Slider = value;
+        musicVolume = value;
     }
 
     public void ChangeAudioValue(float value)
     {
-        Audio_Slider = value;
+        sfxVolume = value;
     }
 
     public void SubmitBtnEvent()
@@ -45,11 +45,11 @@ public class SetNewViewMediator : Mediator
             welvabex.LyGames.showToast("名字中含有非法字符,请重新输入");
             return;
         }
-        SoundManager.Instance.AdjustMusicVolume(Music_Slider);    
-        SoundManager.Instance.AdjustSfxVolume(Audio_Slider);    
+        SoundManager.Instance.AdjustMusicVolume(musicVolume);    
+        SoundManager.Instance.AdjustSfxVolume(sfxVolume);    
 
-    	m_LocalDataMgr.GlobalMusicVolume = Music_Slider;
-    	m_LocalDataMgr.GlobalSfxVolume = Audio_Slider;
+    	m_LocalDataMgr.GlobalMusicVolume = musicVolume;
+    	m_LocalDataMgr.GlobalSfxVolume = sfxVolume;
 
         BlackHole.Global.GameRank.SubmitUserInfo(gameUserInfo, (retCode) =>
         {

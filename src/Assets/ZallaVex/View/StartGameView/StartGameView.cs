@@ -38,9 +38,9 @@ public class StartGameView : UIWindowBase
     {
         public override void Execute(INotification Notification)
         {
-            var One = (StartGameViewMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(StartGameViewMediator));
+            var mediator = (StartGameViewMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(StartGameViewMediator));
 
-            One.ChangCutDown((int)Notification.Body);
+            mediator.ChangCutDown((int)Notification.Body);
 
         }
     }

@@ -25,11 +25,11 @@ public class StopView : UIWindowBase
         BlackHole.Managers.GameController.Instance.OnPauseGame();
     }
 
-    public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayBtn)
+    public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayEvent)
     {
         MainBtn.onClick.AddListener(mainEvent);
         ContinueBtn.onClick.AddListener(continueEvent);
-        ReplayBtn.onClick.AddListener(replayBtn);
+        ReplayBtn.onClick.AddListener(replayEvent);
     }
 
     public override void OnClose()

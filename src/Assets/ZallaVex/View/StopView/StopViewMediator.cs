@@ -8,8 +8,8 @@ public class StopViewMediator : Mediator
         m_StopView = (StopView)viewComponent;
     }
 
-    public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayBtn)
+    public void SetEvent(UnityEngine.Events.UnityAction mainEvent, UnityEngine.Events.UnityAction continueEvent, UnityEngine.Events.UnityAction replayEvent)
     {
-        m_StopView.SetEvent(mainEvent, continueEvent, replayBtn);
+        m_StopView.SetEvent(mainEvent, continueEvent, replayEvent);
     }
 }

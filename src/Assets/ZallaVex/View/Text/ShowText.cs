@@ -29,7 +29,7 @@ public class ShowText : UIWindowBase
     /// </summary>
     public const string SHOWSKINUNLOCK = "SHOWSKINUNLOCK";
 
-    List<GameObject> TestList = new List<GameObject>();
+    List<GameObject> AddScoreTexts = new List<GameObject>();
     Queue<UnityEngine.Events.UnityAction> ShowTopQueue = new Queue<UnityEngine.Events.UnityAction>();
     ShowTextMediator m_ShowTextMediator;
     public GameObject Text;
@@ -72,8 +72,8 @@ public class ShowText : UIWindowBase
         public override void Execute(INotification Notification)
         {
 
-            var One = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
-            One.ShowHoleLevelTitle((int)Notification.Body);
+            var mediator = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
+            mediator.ShowHoleLevelTitle((int)Notification.Body);
         }
     }
 
@@ -83,11 +83,11 @@ public class ShowText : UIWindowBase
         {
 
 
-            var One = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
+            var mediator = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
 
 
 
-            One.ShowAddScore((int)Notification.Body);
+            mediator.ShowAddScore((int)Notification.Body);
 
         }
     }
@@ -99,11 +99,11 @@ public class ShowText : UIWindowBase
         {
 
 
-            var One = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
+            var mediator = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
 
 
 
-            One.ShowKillRecord((string)Notification.Body);
+            mediator.ShowKillRecord((string)Notification.Body);
 
         }
     }
@@ -114,11 +114,11 @@ public class ShowText : UIWindowBase
         {
 
 
-            var One = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
+            var mediator = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
 
 
 
-            One.ShowKillStreakTitle((EntryptInt)Notification.Body);
+            mediator.ShowKillStreakTitle((EntryptInt)Notification.Body);
 
         }
     }
@@ -126,8 +126,8 @@ public class ShowText : UIWindowBase
     {
         public override void Execute(INotification Notification)
         {
-            var One = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
-            One.ShowSkinUnLock((string)Notification.Body);
+            var mediator = (ShowTextMediator)GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(nameof(ShowTextMediator));
+            mediator.ShowSkinUnLock((string)Notification.Body);
         }
     }
 
@@ -173,15 +173,15 @@ public class ShowText : UIWindowBase
     public void ShowAddScore(int value)
     {
         GameObject temp = null;
-        if (TestList.Count > 0)
+        if (AddScoreTexts.Count > 0)
         {
 
-            for (int i = 0; i < TestList.Count; i++)
+            for (int i = 0; i < AddScoreTexts.Count; i++)
             {
-                if (!TestList[i].activeSelf)
+                if (!AddScoreTexts[i].activeSelf)
                 {
 
-                    temp = TestList[i];
+                    temp = AddScoreTexts[i];
                     break;
                 }
 
@@ -196,7 +196,7 @@ public class ShowText : UIWindowBase
         {
             temp = UITools.CreateGameObject(Text, gameObject);
             temp.SetActive(true);
-            TestList.Add(temp);
+            AddScoreTexts.Add(temp);
 
         }
 
