@@ -51,8 +51,8 @@ public class ClassicalNewEndView : UIWindowBase
         public override void Execute(INotification Notification)
         {
           
-            ClassicalNewEndViewMediator m_NewEndViewMediator = (ClassicalNewEndViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalNewEndViewMediator).Name));
-            m_NewEndViewMediator.AddRankInfo((List<PlayerRankData>)(Notification.Body));
+            ClassicalNewEndViewMediator mediator = (ClassicalNewEndViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalNewEndViewMediator).Name));
+            mediator.AddRankInfo((List<PlayerRankData>)(Notification.Body));
         }
     }
 

@@ -70,8 +70,8 @@ public class ClassicalPlayView : UIWindowBase
         public override void Execute(INotification Notification)
         {
                      
-            ClassicalPlayViewMediator m_GameViewMediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
-            m_GameViewMediator.ChangGameCutDown((string)(Notification.Body));
+            ClassicalPlayViewMediator mediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
+            mediator.ChangGameCutDown((string)(Notification.Body));
 
 
         }
@@ -82,8 +82,8 @@ public class ClassicalPlayView : UIWindowBase
         public override void Execute(INotification Notification)
         {
 
-            ClassicalPlayViewMediator m_GameViewMediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
-            m_GameViewMediator.ChangRankInfo((List<PlayerRankData>)(Notification.Body));
+            ClassicalPlayViewMediator mediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
+            mediator.ChangRankInfo((List<PlayerRankData>)(Notification.Body));
 
 
         }
@@ -95,8 +95,8 @@ public class ClassicalPlayView : UIWindowBase
         public override void Execute(INotification Notification)
         {
 
-            ClassicalPlayViewMediator m_GameViewMediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
-            m_GameViewMediator.ChangEatOther((EntryptInt)(Notification.Body));
+            ClassicalPlayViewMediator mediator = (ClassicalPlayViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(ClassicalPlayViewMediator).Name));
+            mediator.ChangEatOther((EntryptInt)(Notification.Body));
 
 
         }
@@ -141,8 +141,8 @@ public class ClassicalPlayView : UIWindowBase
         LyAds.openAd("pause",callback);
 
         UIManager.Instance.OpenUIWindow<StopView>();
-        StopViewMediator m_StopViewMediator = (StopViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(StopViewMediator).Name));
-        m_StopViewMediator.SetEvent(() => {
+        StopViewMediator mediator = (StopViewMediator)(GarvedexGameKernel.Get<AppFacade>().RetrieveMediator(typeof(StopViewMediator).Name));
+        mediator.SetEvent(() => {
             this.Log("mainEvent");
             SceneChangeManager.Instance.BackToMainView(null);
             UIManager.Instance.CloseUIWindow<StopView>();

@@ -18,16 +18,16 @@ public class ListNewViewMediator : Mediator
     /// <summary>
     /// 设置排行榜信息
     /// </summary>
-    /// <param name="gameRankUserInfo"></param>
-    public void SetRankValue(List<GameRankUserInfo> gameRankUserInfo)
+    /// <param name="rankList"></param>
+    public void SetRankValue(List<GameRankUserInfo> rankList)
     {
-        if (gameRankUserInfo == null)
+        if (rankList == null)
         {
             return;
         }
-        for (int i = 0; i < gameRankUserInfo.Count; i++)
+        for (int i = 0; i < rankList.Count; i++)
         {
-            m_ListNewView.OnValueAdd(gameRankUserInfo[i]);
+            m_ListNewView.OnValueAdd(rankList[i]);
         }
     }
 
