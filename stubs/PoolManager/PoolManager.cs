@@ -72,7 +72,7 @@ namespace PathologicalGames
             }
             else
             {
-                inst = ((GameObject)Instantiate(prefab.gameObject, transform)).transform;
+                inst = Instantiate(prefab.gameObject, transform).transform;
                 inst.name = prefab.name;
                 m_PrefabOf[inst] = prefab;
             }

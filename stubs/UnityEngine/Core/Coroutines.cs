@@ -41,8 +41,8 @@ namespace UnityEngine
 
     public sealed class WaitUntil : CustomYieldInstruction
     {
-        readonly Func<bool> m_P;
-        public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting => !m_P();
+        readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => !m_Predicate();
     }
 }

@@ -15,9 +15,9 @@ namespace UnityEngine
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static string ScenesPath = Path.Combine(AppContext.BaseDirectory, "Scenes");
         public static bool QuitRequested;
-        // Physics (engine-components) runs here, after the Start calls and before Update.
+        // Physics runs here, after the Start calls and before Update.
         public static event Action BeforeUpdate;
-        // Tweens (engine-components) run here, after the coroutines and before LateUpdate.
+        // Tweens run here, after the coroutines and before LateUpdate.
         public static event Action AfterCoroutines;
 
         internal static readonly List<GameObject> s_Roots = new List<GameObject>();

@@ -64,7 +64,7 @@ namespace UnityEngine
 
         internal List<GameObject> Subtree() { var l = new List<GameObject>(); Walk(l); return l; }
 
-        internal void SetSceneFlag(bool dontDestroy)
+        internal void SetDontDestroy(bool dontDestroy)
         {
             foreach (GameObject g in Subtree()) { g.m_DontDestroy = dontDestroy; }
         }

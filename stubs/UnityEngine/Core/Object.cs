@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) { go.m_KeptSelf = true; go.transform.root.gameObject.SetSceneFlag(true); }
+            if (go != null) { go.m_KeptSelf = true; go.transform.root.gameObject.SetDontDestroy(true); }
         }
 
         // Components on active objects of the scene (the order they were made in).

@@ -79,9 +79,9 @@ namespace UnityEngine
             if (p != null)
             {
                 p.m_Children.Add(this);
-                if (g.m_Scene && p.m_GameObject.m_Scene) { g.SetSceneFlag(p.m_GameObject.m_DontDestroy); }
+                if (g.m_Scene && p.m_GameObject.m_Scene) { g.SetDontDestroy(p.m_GameObject.m_DontDestroy); }
             }
-            else if (g.m_Scene) { Engine.s_Roots.Add(g); g.SetSceneFlag(g.m_KeptSelf); }
+            else if (g.m_Scene) { Engine.s_Roots.Add(g); g.SetDontDestroy(g.m_KeptSelf); }
             if (worldPositionStays)
             {
                 rotation = rot;

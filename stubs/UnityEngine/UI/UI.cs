@@ -55,11 +55,6 @@ namespace UnityEngine.UI
                 Debug.LogException(e);
             }
         }
-
-        // Unity only gives the selected control focus; nothing here draws it.
-        public void Select()
-        {
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler
