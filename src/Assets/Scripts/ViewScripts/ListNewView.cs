@@ -38,7 +38,7 @@ public class ListNewView : UIWindowBase
 		GameRankUserInfo gameRankUserInfo = new GameRankUserInfo();
 		gameRankUserInfo.rank_id = BlackHole.Global.GameRank.GetSelfRankId();
 		GameUserInfo info= BlackHole.Global.GameRank.GetSelfInfo();
-		gameRankUserInfo.score = WelvaBexRank.getSelfRankScore(BlackHole.Global.AppConst.mode_id, BlackHole.Global.AppConst.rank_mode);
+		gameRankUserInfo.score = BlackHole.Global.GameRank.getSelfRankScore();
 		gameRankUserInfo.user_name = info.user_name;
 		gameRankUserInfo.head_id = info.head_id;
 		SelfSetRankInfo.SetInfo(gameRankUserInfo);
